@@ -215,7 +215,7 @@ namespace VisualApplicationFramework
         /// The label is built only when the text is not blank after trimming. The inner empty test
         /// then never holds, because it runs on text already known not to be empty.
         /// </summary>
-        public static CheckComboBox AddCheckComboBox(FrameworkElement mainObject, string labelText, LabelDictionary style = LabelDictionary.LabelAddControl, CheckComboBoxDictionary checkComboDictionary = CheckComboBoxDictionary.CheckComboBoxBase, Label label = null)
+        public static CheckComboBox AddCheckComboBox(this FrameworkElement mainObject, string labelText, LabelDictionary style = LabelDictionary.LabelAddControl, CheckComboBoxDictionary checkComboDictionary = CheckComboBoxDictionary.CheckComboBoxBase, Label label = null)
         {
             if (!labelText.Trim().IsNullOrEmpties())
             {
@@ -539,7 +539,7 @@ namespace VisualApplicationFramework
         }
 
         public static Slider AddSlider(
-                                                FrameworkElement mainObject,
+                                                this FrameworkElement mainObject,
                                                 SliderDictionary sliderStyle)
         {
             var slider = new Slider
@@ -1296,7 +1296,7 @@ namespace VisualApplicationFramework
             return AddComboBoxBase(mainObject, fieldKey, LabelDictionary.LabelBase, label, styleCmb);
         }
 
-        public static ComboBox AddComboBox(FrameworkElement mainObject, string fieldKey, LabelDictionary style = LabelDictionary.LabelBase, ComboboxDictionary styleCmb = ComboboxDictionary.ComboBoxBody)
+        public static ComboBox AddComboBox(this FrameworkElement mainObject, string fieldKey, LabelDictionary style = LabelDictionary.LabelBase, ComboboxDictionary styleCmb = ComboboxDictionary.ComboBoxBody)
         {
             return AddComboBoxBase(mainObject, fieldKey, style, null, styleCmb);
         }
@@ -1377,7 +1377,7 @@ namespace VisualApplicationFramework
             return foundElement;
         }
 
-        public static void AddSourceEnum(System.Windows.Controls.ComboBox combobox, Type enumerator, ResourceManager rm = null)
+        public static void AddSourceEnum(this System.Windows.Controls.ComboBox combobox, Type enumerator, ResourceManager rm = null)
         {
             combobox.DisplayMemberPath = "Display";
             combobox.SelectedValuePath = "Value";
@@ -1615,7 +1615,7 @@ namespace VisualApplicationFramework
         /// rather than the enum order. The array is returned even when the combo is null, so
         /// callers can use the list on its own.
         /// </summary>
-        public static KeyValue[] AddSourceEnum(Xceed.Wpf.Toolkit.CheckComboBox combobox, Type enumerator, ResourceManager rm = null)
+        public static KeyValue[] AddSourceEnum(this Xceed.Wpf.Toolkit.CheckComboBox combobox, Type enumerator, ResourceManager rm = null)
         {
             KeyValue[] items = GetSourceEnum(enumerator, rm).OrderBy(o => o.Display).ToArray();
             if (combobox != null)
@@ -2012,7 +2012,7 @@ namespace VisualApplicationFramework
             return label;
         }
 
-        public static Label AddLabel(FrameworkElement mainObject, string fieldKey, LabelDictionary style = LabelDictionary.LabelBase)
+        public static Label AddLabel(this FrameworkElement mainObject, string fieldKey, LabelDictionary style = LabelDictionary.LabelBase)
         {
             return AddLabelBase(mainObject, fieldKey, style);
         }
@@ -2132,7 +2132,7 @@ namespace VisualApplicationFramework
             };
         }
 
-        public static StackPanel AddStackPanel(FrameworkElement mainObject, StackPanelDictionary style, bool onTop = false)
+        public static StackPanel AddStackPanel(this FrameworkElement mainObject, StackPanelDictionary style, bool onTop = false)
         {
             var stackPanel = new StackPanel
             {
@@ -2512,7 +2512,7 @@ namespace VisualApplicationFramework
         /// on them discards the previous one. A parent of any other type, or null, is silently
         /// ignored and the child stays detached.
         /// </summary>
-        public static void AddChild(UIElement _child, FrameworkElement _parent, bool onTop = false, int index = 0)
+        public static void AddChild(this UIElement _child, FrameworkElement _parent, bool onTop = false, int index = 0)
         {
             // For panels, index is ignored; only onTop (insert at 0) or append are possible.
             if (_parent is Panel panel)

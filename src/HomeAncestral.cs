@@ -18,8 +18,7 @@ using Common.LibMessage;
 using Common.WPF.Resources;
 using Slider = System.Windows.Controls.Slider;
 using Image = System.Windows.Controls.Image;
-using static VisualApplicationFramework.ParameterAncestral;
-using static VisualApplicationFramework.VarietyAncestral;
+using static VisualApplicationFramework.CiD;
 
 namespace VisualApplicationFramework
 {
@@ -199,7 +198,7 @@ namespace VisualApplicationFramework
             // With horizontal scrolling disabled, wide content wraps instead of scrolling
             // sideways.
             scroll.HorizontalScrollBarVisibility = ScrollBarVisibility.Disabled;
-            AddChild(ContentGridPanel, scroll);
+            CiD.AddChild(ContentGridPanel, scroll);
             costrTimer();
         }
 

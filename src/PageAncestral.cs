@@ -359,7 +359,7 @@ namespace VisualApplicationFramework
                         model = JsonConvert.DeserializeObject<T>(System.IO.File.ReadAllText(_currAutosaveFile));
                         if (model != null)
                         {
-                            var result = new PopUp(TypePopUp.YesNo, LanguageResources.Labels.DataFoundNotSaved, this, TextBlockDictionary.TextBlockTitlePopUp, LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase);
+                            var result = new PopUp(TypePopUp.YesNo, Controls.CustomControl.EditorRichTextBox.LanguageResources.Labels.DataFoundNotSaved, this, TextBlockDictionary.TextBlockTitlePopUp, LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase);
                             result.ShowEx();
                             // The file is deleted after the modal prompt closes and before the
                             // answer is read, so declining discards the saved data.

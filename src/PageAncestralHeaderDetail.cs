@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using VisualApplicationFramework.Controls.CustomControl;
-using NerpLabels._Labels;
+using _Labels = NerpLabels._Labels;
 using Common.Helper;
 using VisualApplicationFramework.LocalResources;
 using Common.GlobalProperties;
@@ -71,7 +71,7 @@ namespace VisualApplicationFramework {
       //========================================================================
       protected ListViewItemExtended<ServerSlaveModel> ConstrLine(ServerSlaveModel serverSlaveModel) {
          var listViewItemExtended=new ListViewItemExtended<ServerSlaveModel>(
-            serverSlaveModel: serverSlaveModel,listViewItemDictionary: ListViewItemDictionary.ListViewItemDefault) {
+            null,serverSlaveModel,ListViewItemDictionary.ListViewItemDefault) {
                Content=CiD.AddLabel(null,serverSlaveModel.Name,LabelDictionary.LabelDoubleListItem)
             };
 

@@ -177,39 +177,39 @@ namespace VisualApplicationFramework
 			newStepPage.PageWizard = this;
 			LabelTitle.Content = newStepPage.Title;
 			ClearWizard();
-			_btnAbort = CiD.AddButton(_stackPanelButton, newStepPage.IsSelect ? Resources.Close : Resources.Abort, Resources.No_Img, ButtonDictionary.ButtonWizard);
-			_btnBack = CiD.AddButton(_stackPanelButton, Resources.Back, Resources.Back_Img, ButtonDictionary.ButtonWizard);
+			_btnAbort = CiD.AddButton(_stackPanelButton, newStepPage.IsSelect ? LocalResources.Resources.Close : LocalResources.Resources.Abort, LocalResources.Resources.No_Img, ButtonDictionary.ButtonWizard);
+			_btnBack = CiD.AddButton(_stackPanelButton, LocalResources.Resources.Back, LocalResources.Resources.Back_Img, ButtonDictionary.ButtonWizard);
 			// With a single step, Done replaces Continue and Escape triggers Abort because there
 			// is no Back; on a later last step Escape triggers Back instead.
 			if (newStepPage.IsLast && newStepPage.IsFirst)
 			{
 				_btnBack.Visibility = Visibility.Hidden;
-				_btnContinue = CiD.AddButton(_stackPanelButton, Resources.Done, Resources.Yes_Img, ButtonDictionary.ButtonWizard);
+				_btnContinue = CiD.AddButton(_stackPanelButton, LocalResources.Resources.Done, LocalResources.Resources.Yes_Img, ButtonDictionary.ButtonWizard);
 				_btnAbort.IsCancel = true;
 				_btnContinue.IsDefault = true;
 			}
 			else if (newStepPage.IsLast)
 			{
-				_btnContinue = CiD.AddButton(_stackPanelButton, Resources.Done, Resources.Yes_Img, ButtonDictionary.ButtonWizard);
+				_btnContinue = CiD.AddButton(_stackPanelButton, LocalResources.Resources.Done, LocalResources.Resources.Yes_Img, ButtonDictionary.ButtonWizard);
 				_btnBack.IsCancel = true;
 				_btnContinue.IsDefault = true;
 			}
 			else if (newStepPage.IsFirst)
 			{
 				_btnBack.Visibility = Visibility.Hidden;
-				_btnContinue = CiD.AddButton(_stackPanelButton, newStepPage.IsSaveAndContinue ? Resources.SaveAndContinue : Resources.Continue, Resources.Continue_Img, ButtonDictionary.ButtonWizard);
+				_btnContinue = CiD.AddButton(_stackPanelButton, newStepPage.IsSaveAndContinue ? LocalResources.Resources.SaveAndContinue : LocalResources.Resources.Continue, LocalResources.Resources.Continue_Img, ButtonDictionary.ButtonWizard);
 				_btnAbort.IsCancel = true;
 				_btnContinue.IsDefault = true;
 			}
 			else if (newStepPage.IsSelectAndSave)
 			{
-				_btnContinue = CiD.AddButton(_stackPanelButton, Resources.Done, Resources.Yes_Img, ButtonDictionary.ButtonWizard);
+				_btnContinue = CiD.AddButton(_stackPanelButton, LocalResources.Resources.Done, LocalResources.Resources.Yes_Img, ButtonDictionary.ButtonWizard);
 				_btnAbort.IsCancel = true;
 				_btnContinue.IsDefault = true;
 			}
 			else
 			{
-				_btnContinue = CiD.AddButton(_stackPanelButton, newStepPage.IsSaveAndContinue ? Resources.SaveAndContinue : Resources.Continue, Resources.Continue_Img, ButtonDictionary.ButtonWizard);
+				_btnContinue = CiD.AddButton(_stackPanelButton, newStepPage.IsSaveAndContinue ? LocalResources.Resources.SaveAndContinue : LocalResources.Resources.Continue, LocalResources.Resources.Continue_Img, ButtonDictionary.ButtonWizard);
 				_btnAbort.IsCancel = true;
 				_btnContinue.IsDefault = true;
 			}

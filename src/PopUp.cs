@@ -5,7 +5,7 @@ namespace VisualApplicationFramework
 {
 	public partial class PopUp : PopUpAncestral
 	{
-		public PopUp(TypePopUp typePopUp, string keyMsg, Window owner, TextBlockDictionary textBlockDictionary = TextBlockDictionary.TextBlockPopUp, LabelDictionary labelDictionary = LabelDictionary.LabelPopUpMessage, WindowsDictionary windowsDictionary = WindowsDictionary.WindowsPopUpBase, byte[] image = null, bool canMoveWindows = false)
+		public PopUp(TypePopUp typePopUp, string keyMsg, Window owner = null, TextBlockDictionary textBlockDictionary = TextBlockDictionary.TextBlockPopUp, LabelDictionary labelDictionary = LabelDictionary.LabelPopUpMessage, WindowsDictionary windowsDictionary = WindowsDictionary.WindowsPopUpBase, byte[] image = null, bool canMoveWindows = false)
 		{
 			InitializeComponent();
 			PopUpMain(this, typePopUp, keyMsg, owner, textBlockDictionary, labelDictionary, windowsDictionary, image, canMoveWindows);

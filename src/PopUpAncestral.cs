@@ -96,10 +96,10 @@ namespace VisualApplicationFramework
             windows.Name = _keyTitle;
             // The window style is looked up by the enum member's name, so each WindowsDictionary
             // value needs a style resource with exactly that key.
-            windows.Style = this.CiD.GetStyle(windowsDictionary.ToString());
+            windows.Style = CiD.GetStyle(windowsDictionary.ToString());
 
-            this.MainBorder = this.CiD.AddBorder(null, BorderDictionary.BorderPopup);
-            this.MainDockPanel.Style = this.CiD.GetStyle("DockPanelMainPopUp");
+            this.MainBorder = CiD.AddBorder(null, BorderDictionary.BorderPopup);
+            this.MainDockPanel.Style = CiD.GetStyle("DockPanelMainPopUp");
             this.MainDockPanel.Background = System.Windows.Media.Brushes.Transparent;
             this.Background = System.Windows.Media.Brushes.Transparent;
             this.MainBorder.Child = this.MainDockPanel;
@@ -161,26 +161,26 @@ namespace VisualApplicationFramework
         private void costrInputControl(TypePopUp typePopUp)
         {
             this.ControlWrapPanel = new System.Windows.Controls.WrapPanel();
-            this.ControlWrapPanel.Style = this.CiD.GetStyle("WrapPanelPopUpControl");
+            this.ControlWrapPanel.Style = CiD.GetStyle("WrapPanelPopUpControl");
             // Inserted at index 0, so it lands ahead of the body panel that was added earlier.
-            this.CiD.AddChild(this.ControlWrapPanel, this.MainDockPanel, false, 0);
+            CiD.AddChild(this.ControlWrapPanel, this.MainDockPanel, false, 0);
             System.Windows.Controls.DockPanel.SetDock(this.ControlWrapPanel, System.Windows.Controls.Dock.Top);
 
             this.ControlDockPanel = new System.Windows.Controls.DockPanel();
-            this.ControlDockPanel.Style = this.CiD.GetStyle("DockPanelMain");
+            this.ControlDockPanel.Style = CiD.GetStyle("DockPanelMain");
             // Also inserted at index 0, ahead of the wrap panel; it gets no dock here, so with
             // LastChildFill it does not take the remaining space.
-            this.CiD.AddChild(this.ControlDockPanel, this.MainDockPanel, false, 0);
+            CiD.AddChild(this.ControlDockPanel, this.MainDockPanel, false, 0);
         }
 
         private void costrBodyMessage(TypePopUp typePopUp, string keyMsg, TextBlockDictionary textBlockDictionary, LabelDictionary labelDictionary, byte[] image)
         {
             this._bodyDockPanel = new System.Windows.Controls.DockPanel();
-            this._bodyDockPanel.Style = this.CiD.GetStyle("DockPanelPopUpBody");
-            this.CiD.AddChild(this._bodyDockPanel, this.MainDockPanel, false, 0);
+            this._bodyDockPanel.Style = CiD.GetStyle("DockPanelPopUpBody");
+            CiD.AddChild(this._bodyDockPanel, this.MainDockPanel, false, 0);
 
             this.ImgCtx = new System.Windows.Controls.Image();
-            this.ImgCtx.Style = this.CiD.GetStyle("ImagePopUp");
+            this.ImgCtx.Style = CiD.GetStyle("ImagePopUp");
 
             if (image == null)
             {
@@ -260,14 +260,14 @@ namespace VisualApplicationFramework
                 CiD.AddChild(this.ImgCtx, this._bodyDockPanel, false, 0);
             }
 
-            this.ContentMessage = this.CiD.AddLabel(this._bodyDockPanel, "", labelDictionary);
+            this.ContentMessage = CiD.AddLabel(this._bodyDockPanel, "", labelDictionary);
             // The text width and height are capped at 800 by 300; longer messages scroll inside
             // the ScrollViewPopUpMessage viewer instead of enlarging the dialog.
             this.ContentMessage.MaxWidth = 800;
             this.ContentMessage.MaxHeight = 300;
-            System.Windows.Controls.ScrollViewer scroll = this.CiD.AddScrollView(this.ContentMessage, ScrollViewDictionary.ScrollViewPopUpMessage);
+            System.Windows.Controls.ScrollViewer scroll = CiD.AddScrollView(this.ContentMessage, ScrollViewDictionary.ScrollViewPopUpMessage);
 
-            this.Message = this.CiD.AddTextBlock(scroll, keyMsg, textBlockDictionary);
+            this.Message = CiD.AddTextBlock(scroll, keyMsg, textBlockDictionary);
 
             // The last child added to MainDockPanel fills whatever space remains.
             this.MainDockPanel.LastChildFill = true;
@@ -276,7 +276,7 @@ namespace VisualApplicationFramework
 
         private void costrButton(TypePopUp typePopUp)
         {
-            this.ButtonStackPanel = this.CiD.AddStackPanel(this.MainDockPanel, StackPanelDictionary.StackPanelPopUpButton, System.Windows.Controls.Dock.Bottom);
+            this.ButtonStackPanel = CiD.AddStackPanel(this.MainDockPanel, StackPanelDictionary.StackPanelPopUpButton, System.Windows.Controls.Dock.Bottom);
 
             // Most kinds create all three buttons and hide unused ones with Hidden rather than
             // Collapsed, so the row keeps its width and the visible buttons stay in place. Kinds
@@ -288,9 +288,9 @@ namespace VisualApplicationFramework
                 case TypePopUp.Error:
                 case TypePopUp.CashContent:
                     // Only Ok is visible; the hidden No and Yes have no click handler.
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.No, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Yes, LocalResources.Resources.Yes_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.No, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Yes, LocalResources.Resources.Yes_Img);
 
                     this.Button_No.Visibility = Visibility.Hidden;
                     this.Button_Yes.Visibility = Visibility.Hidden;
@@ -303,9 +303,9 @@ namespace VisualApplicationFramework
                 case TypePopUp.Input:
                 case TypePopUp.CashOperationNumpad:
                 case TypePopUp.Auth:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Continue, LocalResources.Resources.Yes_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Continue, LocalResources.Resources.Yes_Img);
 
                     this.Button_Ok.Visibility = Visibility.Hidden;
                     this.Button_Ok.IsDefault = false;
@@ -318,9 +318,9 @@ namespace VisualApplicationFramework
                     this.Button_Yes.Click += this.OnClickYes;
                     break;
                 case TypePopUp.YesNo:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.No, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Yes, LocalResources.Resources.Yes_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.No, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Yes, LocalResources.Resources.Yes_Img);
 
                     this.Button_Ok.Visibility = Visibility.Hidden;
                     this.Button_Ok.IsDefault = false;
@@ -331,9 +331,9 @@ namespace VisualApplicationFramework
                     this.Button_Yes.Click += this.OnClickYes;
                     break;
                 case TypePopUp.LicenseGenerator:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Close, LocalResources.Resources.Close_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Generate, LocalResources.Resources.Generate_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Close, LocalResources.Resources.Close_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Generate, LocalResources.Resources.Generate_Img);
 
                     this.Button_Ok.Visibility = Visibility.Hidden;
 
@@ -347,9 +347,9 @@ namespace VisualApplicationFramework
                     this.Button_Yes.Click += this.OnClickYes;
                     break;
                 case TypePopUp.CashSetting:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Save, LocalResources.Resources.Generate_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Save, LocalResources.Resources.Generate_Img);
 
                     this.Button_Ok.Visibility = Visibility.Hidden;
                     this.Button_Ok.IsDefault = false;
@@ -362,23 +362,23 @@ namespace VisualApplicationFramework
                 case TypePopUp.WaitOrCancel:
                     // The only button here is labelled Abort but stored in Button_Ok, and it is
                     // wired to the abort path.
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.Abort_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.Abort_Img);
 
                     this.Button_Ok.Click += this.OnClickNo;
                     break;
                 case TypePopUp.WaitOrCancelOrEnd:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
                     // Neither button is default or cancel, so Enter and Esc do nothing while the
                     // operation runs.
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.End, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.End, LocalResources.Resources.Yes_Img);
 
                     this.Button_No.Click += this.OnClickNo;
                     this.Button_Yes.Click += this.OnClickYes;
                     break;
                 case TypePopUp.CashOperationDeposit:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Deposit, LocalResources.Resources.Deposit_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Deposit, LocalResources.Resources.Deposit_Img);
 
                     this.Button_Ok.Visibility = Visibility.Hidden;
                     this.Button_Ok.IsDefault = false;
@@ -389,9 +389,9 @@ namespace VisualApplicationFramework
                     this.Button_Yes.Click += this.OnClickYes;
                     break;
                 case TypePopUp.CashOperationWithdrawal:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Withdrawal, LocalResources.Resources.Withdrawal_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Withdrawal, LocalResources.Resources.Withdrawal_Img);
 
                     this.Button_Ok.Visibility = Visibility.Hidden;
                     this.Button_Ok.IsDefault = false;
@@ -402,9 +402,9 @@ namespace VisualApplicationFramework
                     this.Button_Yes.Click += this.OnClickYes;
                     break;
                 case TypePopUp.CashOperationTransfer:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Transfer, LocalResources.Resources.Transfer_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Transfer, LocalResources.Resources.Transfer_Img);
 
                     this.Button_Ok.Visibility = Visibility.Hidden;
                     this.Button_Ok.IsDefault = false;
@@ -415,9 +415,9 @@ namespace VisualApplicationFramework
                     this.Button_Yes.Click += this.OnClickYes;
                     break;
                 case TypePopUp.CashOperationCheck:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.CheckMoney, LocalResources.Resources.CheckMoney_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.CheckMoney, LocalResources.Resources.CheckMoney_Img);
 
                     this.Button_Ok.Visibility = Visibility.Hidden;
                     this.Button_Ok.IsDefault = false;
@@ -428,9 +428,9 @@ namespace VisualApplicationFramework
                     this.Button_Yes.Click += this.OnClickYes;
                     break;
                 case TypePopUp.CashCounter:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Confirm, LocalResources.Resources.Yes_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Ok, LocalResources.Resources.Yes_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Confirm, LocalResources.Resources.Yes_Img);
 
                     this.Button_Ok.Visibility = Visibility.Hidden;
                     this.Button_Ok.IsDefault = false;
@@ -441,9 +441,9 @@ namespace VisualApplicationFramework
                     this.Button_Yes.Click += this.OnClickYes;
                     break;
                 case TypePopUp.ItemInfo:
-                    this.Button_No = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
-                    this.Button_Ok = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Close, LocalResources.Resources.Close_Img);
-                    this.Button_Yes = this.CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Confirm, LocalResources.Resources.Yes_Img);
+                    this.Button_No = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Abort, LocalResources.Resources.No_Img);
+                    this.Button_Ok = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Close, LocalResources.Resources.Close_Img);
+                    this.Button_Yes = CiD.AddButtonPopUp(this.ButtonStackPanel, LocalResources.Resources.Confirm, LocalResources.Resources.Yes_Img);
 
                     // A single visible Close button, wired to the abort path, so closing reports
                     // DialogResult false and raises OnAbort rather than OnConfirm.

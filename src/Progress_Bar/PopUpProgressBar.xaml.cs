@@ -99,8 +99,8 @@ namespace VisualApplicationFramework.Progress_Bar
                     _backgroundWorker.ReportProgress(0);
                 }
                 _btnStop = CiD.AddButton(_pnlMain,
-                                         Resources.Close,
-                                         Resources.Close_Img,
+                                         LocalResources.Resources.Close,
+                                         LocalResources.Resources.Close_Img,
                                          ButtonDictionary.ButtonPopUp,
                                          ImageDictionary.ImageButtonPopUp,
                                          LabelDictionary.LabelPopUpButton);
@@ -166,11 +166,11 @@ namespace VisualApplicationFramework.Progress_Bar
                     string textmsg;
                     if (e.Cancelled)
                     {
-                        textmsg = Resources.AbortOp;
+                        textmsg = LocalResources.Resources.AbortOp;
                     }
                     else
                     {
-                        textmsg = Resources.CompletedOp;
+                        textmsg = LocalResources.Resources.CompletedOp;
                     }
 
                     PopUp popup = new PopUp(TypePopUp.Info, textmsg, null, TextBlockDictionary.TextBlockPopUp, LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase);

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using StyleHelper = VisualApplicationFramework.CiD;
 
 namespace VisualApplicationFramework.Controls.CustomControl
 {
@@ -289,7 +290,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
             // The loader sits in the same grid cell as the list, after it, so it draws on top of
             // the rows while visible.
-            gifImage = new GifImage(ConfigurationSetup.Instance().DefaultLoadBitmap);
+            gifImage = new GifImage(ConfigurationSetup.Instance().DefaultLoadBitmap, true);
             _gridGifImage.Children.Add(gifImage);
             gifImage.Visibility = Visibility.Hidden;
         }

@@ -347,7 +347,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             Children.Add(_gridGifImage);
             _gridGifImage.Children.Add(_lbMain);
 
-            gifImage = new GifImage(ConfigurationSetup.Instance().DefaultLoadBitmap);
+            gifImage = new GifImage(ConfigurationSetup.Instance().DefaultLoadBitmap, true);
 
             _gridGifImage.Children.Add(gifImage);
             gifImage.Visibility = Visibility.Hidden;
@@ -363,7 +363,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             SetDock(topDockPanel, Dock.Top);
 
             _selectAll = new CheckBox();
-            _selectAll.Style = CiD.GetStyle(CheckboxDictionary.CheckBoxSelectAll.ToString());
+            _selectAll.Style = CiD.GetStyle(CheckBoxDictionary.CheckBoxSelectAll.ToString());
             parentControl.Children.Add(_selectAll);
             SetDock(_selectAll, Dock.Left);
 

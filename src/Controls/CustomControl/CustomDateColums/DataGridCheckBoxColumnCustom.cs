@@ -210,8 +210,8 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 return;
             //apro la finestra PopUp per scegliere il campo bollean neccessario al filtraggio
             PopUp popUp = new(TypePopUp.Input, NerpLabels._Labels.Labels.Filter,
-                contentGridDictionary: TextBlockDictionary.TextBlockPopUp,
-                wrapPanelDictionary: LabelDictionary.LabelPopUpMessage,
+                textBlockDictionary: TextBlockDictionary.TextBlockPopUp,
+                labelDictionary: LabelDictionary.LabelPopUpMessage,
                 windowsDictionary: WindowsDictionary.WindowsPopUpBase);
             var checkBox = CiD.AddCheckBox(popUp.ControlWrapPanel,
                     NerpLabels._Labels.Labels.Value, LabelDictionary.LabelAddControl,

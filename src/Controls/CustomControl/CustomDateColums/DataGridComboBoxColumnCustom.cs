@@ -226,7 +226,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums {
             {
                 // Rebuilds the filter with type None and removes it under this column's Name. If
                 // the grid returns false, the clear button stays and row adding is not restored.
-                if (_dateGrid != null && _dateGrid.ClearFilter(Name, _filter(FilterValueListType.None)))
+                if (_dateGrid != null && _dateGrid.ClearFilter(Name, _filter(FilterValueListType.None, null)))
                 {
                     // Restores row adding to the grid's own CanAdd setting rather than simply to
                     // true.

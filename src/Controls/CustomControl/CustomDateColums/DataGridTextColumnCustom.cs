@@ -162,7 +162,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 // The header template builds a new grid each time it is applied, so ButtonGrid,
                 // BtnFilter and BtnClear always point at the most recently built header, and
                 // setFilter and clearFilter act on that one.
-                ButtonGrid = CiD.AddGrid(gridCustomToString: GridDictionary.GridHeader);
+                ButtonGrid = CiD.AddGrid(null, GridDictionary.GridHeader);
 
                 // The grid's DataContext is this column, so its width follows the column's
                 // ActualWidth and the header fills the whole column as it is resized.
@@ -193,10 +193,10 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 if (_filter != null)
                 {
 
-                    BtnFilter = CiD.AddButton(addTo: ButtonGrid, image: NerpLabels._Labels.Labels.Search_Img, buttonStringStyle: ButtonDictionary.ButtonGridFilter, imageStringStyle: ImageDictionary.ImageGridFilter);
+                    BtnFilter = CiD.AddButton(ButtonGrid, NerpLabels._Labels.Labels.Search_Img, ButtonDictionary.ButtonGridFilter, ImageDictionary.ImageGridFilter);
                     BtnFilter.Margin = new Thickness(0);
 
-                    BtnClear = CiD.AddButton(image: NerpLabels._Labels.Labels.Clear_Img, buttonStringStyle: ButtonDictionary.ButtonGridFilter, imageStringStyle: ImageDictionary.ImageGridFilter);
+                    BtnClear = CiD.AddButton(null, NerpLabels._Labels.Labels.Clear_Img, ButtonDictionary.ButtonGridFilter, ImageDictionary.ImageGridFilter);
                     BtnClear.Margin = new Thickness(0);
 
                     Grid.SetColumn(BtnFilter, 1);
@@ -207,10 +207,10 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 if (_filterNumeric != null)
                 {
 
-                    BtnFilter = CiD.AddButton(addTo: ButtonGrid, image: NerpLabels._Labels.Labels.Search_Img, buttonStringStyle: ButtonDictionary.ButtonGridFilter, imageStringStyle: ImageDictionary.ImageGridFilter);
+                    BtnFilter = CiD.AddButton(ButtonGrid, NerpLabels._Labels.Labels.Search_Img, ButtonDictionary.ButtonGridFilter, ImageDictionary.ImageGridFilter);
                     BtnFilter.Margin = new Thickness(0);
 
-                    BtnClear = CiD.AddButton(image: NerpLabels._Labels.Labels.Clear_Img, buttonStringStyle: ButtonDictionary.ButtonGridFilter, imageStringStyle: ImageDictionary.ImageGridFilter);
+                    BtnClear = CiD.AddButton(null, NerpLabels._Labels.Labels.Clear_Img, ButtonDictionary.ButtonGridFilter, ImageDictionary.ImageGridFilter);
                     BtnClear.Margin = new Thickness(0);
 
                     Grid.SetColumn(BtnFilter, 1);
@@ -221,10 +221,10 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 else if (_filterDate != null)
                 {
 
-                    BtnFilter = CiD.AddButton(addTo: ButtonGrid, image: NerpLabels._Labels.Labels.Search_Img, buttonStringStyle: ButtonDictionary.ButtonGridFilter, imageStringStyle: ImageDictionary.ImageGridFilter);
+                    BtnFilter = CiD.AddButton(ButtonGrid, NerpLabels._Labels.Labels.Search_Img, ButtonDictionary.ButtonGridFilter, ImageDictionary.ImageGridFilter);
                     BtnFilter.Margin = new Thickness(0);
 
-                    BtnClear = CiD.AddButton(image: NerpLabels._Labels.Labels.Clear_Img, buttonStringStyle: ButtonDictionary.ButtonGridFilter, imageStringStyle: ImageDictionary.ImageGridFilter);
+                    BtnClear = CiD.AddButton(null, NerpLabels._Labels.Labels.Clear_Img, ButtonDictionary.ButtonGridFilter, ImageDictionary.ImageGridFilter);
                     BtnClear.Margin = new Thickness(0);
 
                     Grid.SetColumn(BtnFilter, 1);
@@ -234,10 +234,10 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 }
                 else if (_filterTimeSpan != null)
                 {
-                    BtnFilter = CiD.AddButton(addTo: ButtonGrid, image: NerpLabels._Labels.Labels.Search_Img, buttonStringStyle: ButtonDictionary.ButtonGridFilter, imageStringStyle: ImageDictionary.ImageGridFilter);
+                    BtnFilter = CiD.AddButton(ButtonGrid, NerpLabels._Labels.Labels.Search_Img, ButtonDictionary.ButtonGridFilter, ImageDictionary.ImageGridFilter);
                     BtnFilter.Margin = new Thickness(0);
 
-                    BtnClear = CiD.AddButton(image: NerpLabels._Labels.Labels.Clear_Img, buttonStringStyle: ButtonDictionary.ButtonGridFilter, imageStringStyle: ImageDictionary.ImageGridFilter);
+                    BtnClear = CiD.AddButton(null, NerpLabels._Labels.Labels.Clear_Img, ButtonDictionary.ButtonGridFilter, ImageDictionary.ImageGridFilter);
                     BtnClear.Margin = new Thickness(0);
 
                     Grid.SetColumn(BtnFilter, 1);
@@ -330,7 +330,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 PopUp popUp = new PopUp(TypePopUp.Input, NerpLabels._Labels.Labels.Filter);
 
                 //CB
-                var cb = CiD.AddComboBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Type);
+                var cb = CiD.AddComboBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Type, LabelDictionary.LabelBase);
 
                 //ci aggiungo gli enum per il filtro numeric
                 CiD.AddSourceEnum(cb, typeof(FilterNumericType));
@@ -339,7 +339,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 cb.SelectedValue = FilterStringType.Equal.ToInt();
 
                 //txtbox per l'inserimento del vaolre per il filtro numerico
-                var txt = CiD.AddTextBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Value);
+                var txt = CiD.AddTextBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Value, TextBoxDictionary.TextBoxBase);
 
                 //focus nella txtbox
                 txt.Focus();
@@ -379,7 +379,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                     PopUp popUp = new PopUp(TypePopUp.Input, NerpLabels._Labels.Labels.Filter);
 
                 //CB
-                var cb = CiD.AddComboBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Type);
+                var cb = CiD.AddComboBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Type, LabelDictionary.LabelBase);
 
                 //ci aggiungo gli enum per il filtro stringa
                 CiD.AddSourceEnum(cb, typeof(FilterStringType));
@@ -388,7 +388,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 cb.SelectedValue = FilterStringType.Equal.ToInt();
 
                 //txtbox per l'inserimento del vaolre per il filtro numerico
-                var txt = CiD.AddTextBox(popUp.ControlWrapPanel,NerpLabels._Labels.Labels.Value);
+                var txt = CiD.AddTextBox(popUp.ControlWrapPanel,NerpLabels._Labels.Labels.Value, TextBoxDictionary.TextBoxBase);
 
                 //focus nella txtbox
                 txt.Focus();
@@ -427,7 +427,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                     PopUp popUp = new PopUp(TypePopUp.Input, NerpLabels._Labels.Labels.Filter);
 
                 //CB
-                var cb = CiD.AddComboBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Type);
+                var cb = CiD.AddComboBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Type, LabelDictionary.LabelBase);
 
                 //ci aggiungo gli enum per il filtro numeric
                 CiD.AddSourceEnum(cb, typeof(FilterDateTimeType));
@@ -436,11 +436,11 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 cb.SelectedValue = FilterDateTimeType.Equal.ToInt();
 
                 //dataore nella finestra
-                var dtDateFrom = CiD.AddDateTimePicker(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.FromDate);
+                var dtDateFrom = CiD.AddDateTimePicker(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.FromDate, LabelDictionary.LabelAddControl);
                 // Each picker takes focus as it is added, so the one added last ends up holding
                 // it.
                 dtDateFrom.Focus();
-                var dtDateTo = CiD.AddDateTimePicker(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.ToDate);
+                var dtDateTo = CiD.AddDateTimePicker(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.ToDate, LabelDictionary.LabelAddControl);
                 dtDateTo.Focus();
 
                 //visualizzazione del popup
@@ -474,7 +474,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                     PopUp popUp = new PopUp(TypePopUp.Input, NerpLabels._Labels.Labels.Filter);
 
                 //CB
-                var cb = CiD.AddComboBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Type);
+                var cb = CiD.AddComboBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Type, LabelDictionary.LabelBase);
 
                 //ci aggiungo gli enum per il filtro numeric
                 CiD.AddSourceEnum(cb, typeof(FilterDateTimeType));
