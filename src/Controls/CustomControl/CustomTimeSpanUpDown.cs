@@ -150,13 +150,3 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
 
     }
-
-    public enum BaseTimePart
-    {
-        Day,
-        Hour,
-        Minute,
-        Second,
-        Millisecond
-    }
-}
