@@ -452,7 +452,7 @@ namespace VisualApplicationFramework.LocalResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Date.
+        ///   Looks up a localized string similar to Date: {0}.
         /// </summary>
         public static string Date {
             get {
@@ -839,6 +839,16 @@ namespace VisualApplicationFramework.LocalResources {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
+        public static byte[] Logo_Cds_Img {
+            get {
+                object obj = ResourceManager.GetObject("Logo_Cds_Img", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
         public static byte[] Logo_Fenvavel_Img {
             get {
                 object obj = ResourceManager.GetObject("Logo_Fenvavel_Img", resourceCulture);
@@ -862,6 +872,16 @@ namespace VisualApplicationFramework.LocalResources {
         public static byte[] Logo_Oblerex_Img {
             get {
                 object obj = ResourceManager.GetObject("Logo_Oblerex_Img", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        public static byte[] Logo_Sisa_Img {
+            get {
+                object obj = ResourceManager.GetObject("Logo_Sisa_Img", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -1206,7 +1226,7 @@ namespace VisualApplicationFramework.LocalResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Server.
+        ///   Looks up a localized string similar to Server: {0}.
         /// </summary>
         public static string Server {
             get {
@@ -1245,7 +1265,7 @@ namespace VisualApplicationFramework.LocalResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Total items.
+        ///   Looks up a localized string similar to Total items: {0}.
         /// </summary>
         public static string TotalItems {
             get {
@@ -1282,7 +1302,7 @@ namespace VisualApplicationFramework.LocalResources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to User.
+        ///   Looks up a localized string similar to User: {0}.
         /// </summary>
         public static string User {
             get {
