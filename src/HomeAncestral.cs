@@ -153,9 +153,9 @@ namespace VisualApplicationFramework
                 frame.Style = GetStyle(BorderDictionary.BorderGlobal.ToString());
                 Content = TabPage;
 
-                var imgTitle = AddStackPanel(null, StackPanelDictionary.StackPanelForTabPage);
+                var imgTitle = CiD.AddStackPanel(null, StackPanelDictionary.StackPanelForTabPage);
                 AddImage(imgTitle, _bitMap, ImageDictionary.ImageForTabPage);
-                AddLabel((StackPanel)imgTitle, _keyTitle, LabelDictionary.LabelForTabPage);
+                CiD.AddLabel((StackPanel)imgTitle, _keyTitle, LabelDictionary.LabelForTabPage);
 
                 var page = AddTabItem(TabPage, imgTitle, TabItemDictionary.TabItemPage);
                 page.Name = Name;
@@ -175,7 +175,7 @@ namespace VisualApplicationFramework
             imageLogo.Style = GetStyle("ImageLogo");
             imageLogo.Source = (ImageSource)GetImageResource(_menu);
             wrap.Children.Add(imageLogo);
-            AddLabel(wrap, "Menu", LabelDictionary.LabelTitleForm);
+            CiD.AddLabel(wrap, "Menu", LabelDictionary.LabelTitleForm);
 
             LeftBorderBlock.Children.Add(wrap);
             DockPanel.SetDock(wrap, Dock.Top);
