@@ -378,13 +378,13 @@ namespace VisualApplicationFramework
             return AddIntegerUpDownBaseBase(mainObject, fieldKey, style, styleLabel);
         }
 
-        public static global::Application.VisualApplicationFramework.Controls.CustomControl.IpTextBox AddIpTextBox(
+        public static IpTextBox AddIpTextBox(
                                                 FrameworkElement _mainObject,
                                                 string _fieldKey,
                                                 LabelDictionary _style = LabelDictionary.LabelAddControl,
                                                 IpTextBoxDictionary _styleTextBox = IpTextBoxDictionary.IpTextBoxBase)
         {
-            var ipTextBox = new global::Application.VisualApplicationFramework.Controls.CustomControl.IpTextBox();
+            var ipTextBox = new IpTextBox();
             var stackPanel = AddControlStackPanel();
             var label = AddControlLabel(_fieldKey, _style);
             ipTextBox.Style = GetStyle(_styleTextBox.ToString());

@@ -66,7 +66,6 @@ namespace VisualApplicationFramework {
          button.IsCancel=true;//per esegure il comando Esc sulla button
          if (changeUser) {
             button=CiD.AddButtonPopUp(BottomBlock,LocalResources.Resources.ChangeUser,LocalResources.Resources.ChangeUser_Img);
-            // OnChangeUser is defined in the other part of this partial class.
             button.Click+=this.OnChangeUser;
          } else {
             button=CiD.AddButtonPopUp(BottomBlock,LocalResources.Resources.Disconnect,LocalResources.Resources.Disconnect_Img);
@@ -114,6 +113,14 @@ namespace VisualApplicationFramework {
             WindowsDictionary.WindowsPopUpBase
          );
          popUp.ShowDialog();
+      }
+
+      /// <summary>
+      /// Switching user passes the same check as a sign-out: only the global user and password
+      /// close the dialog with DialogResult true.
+      /// </summary>
+      private void OnChangeUser(object sender,RoutedEventArgs e) {
+         OnDisconnect(sender,e);
       }
 
       private void OnAbort(object sender,RoutedEventArgs e) {

@@ -1,0 +1,11 @@
+namespace VisualApplicationFramework
+{
+    /// <summary>
+    /// Member names are list view style keys matched by name.
+    /// </summary>
+    public enum ListViewDictionary
+    {
+        DoubleListHorizontal,
+        ListViewDefault,
+    }
+}

@@ -1,0 +1,11 @@
+namespace VisualApplicationFramework
+{
+    /// <summary>
+    /// Member names are slider style keys matched by name.
+    /// </summary>
+    public enum SliderDictionary
+    {
+        SliderThreeState,
+        SliderTwoState,
+    }
+}

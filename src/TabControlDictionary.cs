@@ -1,0 +1,12 @@
+namespace VisualApplicationFramework
+{
+    /// <summary>
+    /// Member names are tab control style keys matched by name.
+    /// </summary>
+    public enum TabControlDictionary
+    {
+        TabDetail,
+        TabHeader,
+        TabPage,
+    }
+}

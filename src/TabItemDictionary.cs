@@ -1,0 +1,12 @@
+namespace VisualApplicationFramework
+{
+    /// <summary>
+    /// Member names are tab item style keys matched by name.
+    /// </summary>
+    public enum TabItemDictionary
+    {
+        TabItemDetail,
+        TabItemPage,
+        TabItemWizard,
+    }
+}
