@@ -1,6 +1,5 @@
 using Common.Helper;
 using Common.Helper.Extention;
-using Common.Log.Tool.Viewer;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -14,8 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shell;
 using System.Windows.Threading;
-using Common.LibMessage;
-using Common.WPF.Resources;
 using Slider = System.Windows.Controls.Slider;
 using Image = System.Windows.Controls.Image;
 using static VisualApplicationFramework.CiD;

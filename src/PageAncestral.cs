@@ -11,8 +11,6 @@ using Common.GlobalProperties;
 using Common.Helper;
 using Common.Helper.Extention;
 using Common.Model;
-using Common.Model.Table;
-using Enums.NET;
 using Newtonsoft.Json;
 using VisualApplicationFramework.Controls.CustomControl.EditorRichTextBox;
 using VisualApplicationFramework.LocalResources;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using Common.GlobalProperties;
-using Enums.Misc;
 using StandardHelper;
 using VisualApplicationFramework.LocalResources;
 using Control = System.Windows.Controls.Control;

@@ -3,7 +3,6 @@ using Common.Helper.Extention;
 using System;
 using System.Windows;
 using System.Windows.Input;
-using VisualApplicationFramework.Data.Dictionary;
 
 namespace VisualApplicationFramework
 {

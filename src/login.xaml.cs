@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Common.Enum;
 using Common.GlobalProperties;
-using Common.Helper.ControlHelper;
 using NerpLabels._Labels;
 using VisualApplicationFramework.Controls.CustomControl;
 using VisualApplicationFramework.LocalResources;

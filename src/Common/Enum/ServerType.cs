@@ -6,6 +6,5 @@ namespace Common.Enum
     public enum ServerType
     {
         Master,
-        Slave,
     }
 }

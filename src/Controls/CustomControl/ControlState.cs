@@ -1,5 +1,4 @@
 using System;
-using Common.Helper.DataVariable;
 using Common.MessageDictionary;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using Common.Helper.DataVariable;
 using Common.Helper.Extention;
 
 namespace VisualApplicationFramework.Controls.CustomControl

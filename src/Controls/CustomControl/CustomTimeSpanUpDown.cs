@@ -150,3 +150,4 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
 
     }
+}

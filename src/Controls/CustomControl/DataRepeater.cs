@@ -5,9 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Common.Helper;
-using Common.Model.Chart;
 using Common.Model.Filter;
-using Common.Model.Generic;
 using Common.Model.Internal;
 
 namespace VisualApplicationFramework.Controls.CustomControl {

@@ -5,13 +5,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using VisualApplicationFramework.Controls;
 using VisualApplicationFramework.Controls.CustomControl;
-using VisualApplicationFramework.Controls.UserControl;
 using Common;
 using Common.Helper;
 using Common.Model;
 using VisualApplicationFramework.Controls.Virtualization;
 using VisualApplicationFramework.LocalResources;
-using VisualApplicationFramework.Windows.Windows;
 
 namespace VisualApplicationFramework.Controls.CustomControl
 {

@@ -2,8 +2,6 @@ namespace VisualApplicationFramework.Controls.CustomControl
 {
     using Common.GlobalProperties;
     using Common.Model.Filter;
-    using MasterConfiguration;
-    using MasterConfiguration.CrossCutting.Extension.Control;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -16,7 +16,6 @@ using Common.Helper;
 using Common.Model;
 using VisualApplicationFramework.Controls.Virtualization;
 using VisualApplicationFramework.LocalResources;
-using VisualApplicationFramework.Windows.Windows;
 
 namespace VisualApplicationFramework.Controls.CustomControl
 {

@@ -10,9 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using VisualApplicationFramework.Common;
 using VisualApplicationFramework.Controls.CustomControl;
-using VisualApplicationFramework.Controls.CustomControl.Converters.TypeConverter;
 
 namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums {
     /// <summary>

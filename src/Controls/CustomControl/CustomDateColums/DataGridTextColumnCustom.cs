@@ -2,8 +2,6 @@ using Common;
 using Common.BindingConverter;
 using Common.Helper;
 using Common.Helper.Extention;
-using Common.Helper.MessageHelper;
-using Common.Helper.MessageHelper.Enum;
 using StandardHelper.Enum;
 using System;
 using System.Collections.Generic;

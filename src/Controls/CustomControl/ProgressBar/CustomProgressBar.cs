@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using VisualApplicationFramework.Windows.Windows;
 using VisualApplicationFramework.LocalResources;
 
 namespace VisualApplicationFramework.Controls.CustomControl.ProgressBar
