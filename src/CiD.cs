@@ -1348,12 +1348,13 @@ namespace VisualApplicationFramework
 
         /// <summary>
         /// After the drop-down closes, the editable text is deselected so the next keystroke does
-        /// not overwrite the whole chosen text. This only works for editable combos; without a
-        /// TextBox in the template the cast yields null and the property set throws.
+        /// not overwrite the whole chosen text. A non-editable combo has no TextBox in its template
+        /// and is left as it is.
         /// </summary>
         private static void ComboBox_DropDownClosed(object sender, EventArgs e)
         {
             TextBox textBox = (TextBox)GetDescendantByType(sender as ComboBox, typeof(TextBox));
+            if (textBox == null) { return; }
             textBox.SelectionStart = 0;
             textBox.SelectionLength = 0;
         }
@@ -1673,7 +1674,7 @@ namespace VisualApplicationFramework
             combobox.DisplayMemberPath = displayPath;
             if (!valuePath.IsNullOrEmpties())
             {
-                combobox.SelectedMemberPath = valuePath;
+                combobox.ValueMemberPath = valuePath;
             }
             combobox.ItemsSource = source;
         }
@@ -1767,9 +1768,8 @@ namespace VisualApplicationFramework
 
         /// <summary>
         /// Tab moves between editable columns by their Order value instead of visual position,
-        /// skipping read-only columns. It assumes every column of the grid implements
-        /// IDataGridColumnName; the cast of the current column throws otherwise. Columns with Order
-        /// 0 or less are left to the default Tab handling.
+        /// skipping read-only columns. Columns with Order 0 or less, columns that do not implement
+        /// IDataGridColumnName and the case of no current cell are left to the default Tab handling.
         /// </summary>
         private static void dtgLine_PreviewKeyDown(object sender, KeyEventArgs e)
         {
@@ -1781,7 +1781,7 @@ namespace VisualApplicationFramework
                     {
                         var combinedcurrCell = dataGrid.CurrentCell;
                         // rende il precedente in ordine
-                        var order = ((IDataGridColumnName)combinedcurrCell.Column).Order;
+                        var order = (combinedcurrCell.Column as IDataGridColumnName)?.Order ?? 0;
                         if (order > 0)
                         {
                             // The search keeps the largest Order below the current one. Because
@@ -1819,7 +1819,7 @@ namespace VisualApplicationFramework
                     {
                         var combinedcurrCell = dataGrid.CurrentCell;
                         // rende il successivo in ordine
-                        var order = ((IDataGridColumnName)combinedcurrCell.Column).Order;
+                        var order = (combinedcurrCell.Column as IDataGridColumnName)?.Order ?? 0;
                         if (order > 0)
                         {
                             // This picks the smallest Order above the current one. Example: orders
@@ -2574,6 +2574,10 @@ namespace VisualApplicationFramework
                 {
                     treeViewItem.Items.Add(_child);
                 }
+            }
+            else if (_parent is ItemsControl itemsControl)
+            {
+                itemsControl.Items.Add(_child);
             }
             else if (_parent is Border border)
             {
