@@ -51,10 +51,12 @@ namespace VisualApplicationFramework
 
         /// <summary>
         /// Runs on Loaded because the TabPage template parts are only reachable once the control is
-        /// loaded; if HomeMain did not create TabPage, this handler throws on the null TabPage.
+        /// loaded; without tab visualization HomeMain creates no TabPage and there is no bar to fill.
         /// </summary>
         private void onAfterLoad(object sender, EventArgs e)
         {
+            if (TabPage == null)
+            { return; }
             // Labels and buttons are appended to this panel in order, so the bar reads server,
             // user, clock, then hide, resize and close.
             WinBarStackPanel = (StackPanel)TabPage.Template.FindName("PART_Stack", TabPage);

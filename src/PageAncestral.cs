@@ -584,7 +584,7 @@ image != null)
         /// </summary>
         protected virtual void OnCloseWindows(object sender, EventArgs e)
         {
-            if (ConfigurationSetup.Instance().TabVisualization && !(this is PageWizard) && !(this is PageAncestralHeaderDetail))
+            if (ConfigurationSetup.Instance().TabVisualization && !(this is PageWizard) && !(this is PageAncestralHeaderDetail) && this is HomeAncestral)
             {
                 var block = this as PageAncestral;
 
@@ -902,6 +902,8 @@ ev1.Source is TabControl))
                         {
                             wind.Remove(tab.Name);
                             shell.TabPage.Items.Remove(tab);
+                            GlobalProperty.Instance().TabWindows.Remove(tab);
+                            shell.RecentTabs.RemoveAll(t => t.Item2 == tab);
                             e.Cancel = true;
                         }
                     }

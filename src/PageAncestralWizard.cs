@@ -90,6 +90,7 @@ namespace VisualApplicationFramework
 							return;
 						}
 						(this as PageWizard)?.DragMove();
+						_isMove = true;
 					}
 				}
 			}

@@ -46,12 +46,11 @@ namespace VisualApplicationFramework
         public PageWizard(Window owner, AncestralStepWizard page, string keyTitle, System.Drawing.Bitmap iconWindows, CanSave canSave, Boolean isWindows = false, WindowsDictionary windowsDictionary = WindowsDictionary.WindowsWizard) : base("PageWizard", canSave)
         {
             InitializeComponent();
-            SuperMainWizard(this, page, keyTitle, iconWindows, isWindows, windowsDictionary);
+            SuperMainWizard(owner, page, keyTitle, iconWindows, isWindows, windowsDictionary);
             _currentStep = page;
             this.Loaded += pageWizard_Loaded;
             OnAbort += wizardThirdPart_OnAbort;
             OnContinue += wizardThirdPart_OnContinue;
-            // Only the step passed to the constructor has its OnAbort hooked here.
             _currentStep.OnAbort += _currentStep_OnAbort;
             OnBack += pageWizard_OnBack;
         }
@@ -102,9 +101,12 @@ namespace VisualApplicationFramework
                     AncestralStepWizard nextStep = _currentStep.GetNextStepPage();
                     if (nextStep != null)
                     {
+                        _currentStep.OnAbort -= _currentStep_OnAbort;
                         ChangeStepPage(nextStep);
                         _currentStep = nextStep;
+                        _currentStep.OnAbort += _currentStep_OnAbort;
                         LabelTitle.Content = _currentStep.Title;
+                        PageWizard_OnChangePage(sender, e);
                     }
                     else
                     {
@@ -132,9 +134,12 @@ namespace VisualApplicationFramework
             AncestralStepWizard previousStep = _currentStep.GetPreviousStepPage();
             if (previousStep != null)
             {
+                _currentStep.OnAbort -= _currentStep_OnAbort;
                 ChangeStepPage(previousStep);
                 _currentStep = previousStep;
+                _currentStep.OnAbort += _currentStep_OnAbort;
                 LabelTitle.Content = _currentStep.Title;
+                PageWizard_OnChangePage(sender, e);
             }
         }
 

@@ -67,6 +67,7 @@ namespace VisualApplicationFramework
             sourceTabItem.Content = null;
 
             sourceShell.TabPage.Items.Remove(sourceTabItem);
+            sourceShell.RecentTabs.RemoveAll(t => t.Item2 == sourceTabItem);
 
             var newTabItem = new TabItem
             {
