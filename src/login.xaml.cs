@@ -255,7 +255,7 @@ namespace VisualApplicationFramework
             Lbl_Language.Content = LocalResources.Resources.Language;
             Lbl_Welcome.Content = Labels.WelcomeMsg;
             Lbl_Connect.Content = LocalResources.Resources.Login_Connect;
-            Lbl_Abort.Content = LocalResources.Resources.Close;
+            Lbl_Abort.Content = LocalResources.Resources.Login_Abort;
         }
 
         private void loadBuffer()
@@ -273,7 +273,7 @@ namespace VisualApplicationFramework
 
             Languages.ItemsSource = GlobalProperty.Instance().Languages;
             Username.ItemsSource = userBuffer;
-            Languages.Text = ConfigurationSetup.Instance().DefaultLanguage;
+            Languages.Text = string.IsNullOrEmpty(Settings.Default.LanguageBuffer) ? ConfigurationSetup.Instance().DefaultLanguage : Settings.Default.LanguageBuffer;
             if (Server != null)
             {
                 // The first entry is the most recently used one, because UpdateBuffer moves a
@@ -293,11 +293,11 @@ namespace VisualApplicationFramework
             var userBuffer = Settings.Default.UserBuffer.Replace(";;", ";").Split(';').ToList();
             GlobalProperty.Instance().UserList = userBuffer;
             GlobalProperty.Instance().ServerList = serverBuffer;
-            // A value already in the list moves to position 0, and a new value is appended at the
-            // end. Only the first five entries are then saved.
+            // A new value is put at position 0, and a value already in the list moves there. Only
+            // the first five entries are then saved.
             if (!serverBuffer.Contains(currServer))
             {
-                serverBuffer.Add(currServer);
+                serverBuffer.Insert(0, currServer);
             }
             else
             {
@@ -307,7 +307,7 @@ namespace VisualApplicationFramework
 
             if (!userBuffer.Contains(user))
             {
-                userBuffer.Add(user);
+                userBuffer.Insert(0, user);
             }
             else
             {

@@ -21,7 +21,6 @@ namespace VisualApplicationFramework.Controls.CustomControl {
         public delegate void OnSelectChangeEvent(object sender, SelectedChangeEventArgs<T> e);
 
         private int _addedRow;
-        private int? _previousIndex;
 
 
         private readonly Func<GenericFilter, T[]> _call;
@@ -141,21 +140,12 @@ namespace VisualApplicationFramework.Controls.CustomControl {
         /// can compare the two.
         /// </summary>
         public void SetSelectedItem(ListViewItemExt<T> item) {
+            var previous = _lbMain.SelectedItem as ListViewItemExt<T>;
             _lbMain.SelectedItem = item;
             CurrentItem = item.Data;
-            if (_previousIndex != null) {
-                OnSelectChange?.Invoke(
-                    this,
-                    new SelectedChangeEventArgs<T>(item, (ListViewItemExt<T>)_lbMain.Items[_previousIndex.Value]));
-            } else {
-                OnSelectChange?.Invoke(
-                    this,
-                    new SelectedChangeEventArgs<T>(item, null));
-            }
-
-            // Stored before the new-row check so the next selection reports this row as the old
-            // one.
-            _previousIndex = _lbMain.SelectedIndex;
+            OnSelectChange?.Invoke(
+                this,
+                new SelectedChangeEventArgs<T>(item, previous));
 
             // Selecting the last row counts as asking for a new record. The counter goes down, so
             // hosts receive -1, -2 and so on, for example as temporary keys.
@@ -197,6 +187,7 @@ namespace VisualApplicationFramework.Controls.CustomControl {
         private void update(bool execCall = false) {
             enableButtons(false);
             Items = _call(_lastFilter);
+            TotalItems = Items?.Length ?? 0;
             // Clearing is marshalled because the call above may run off the UI thread.
             this.Dispatcher.Invoke(() => {
                 _selectAll.IsChecked = false;
@@ -242,6 +233,7 @@ namespace VisualApplicationFramework.Controls.CustomControl {
             var dockLblTotal = new StackPanel();
             dockLblTotal.Orientation = Orientation.Horizontal;
             dockLblTotal.HorizontalAlignment = HorizontalAlignment.Stretch;
+            parentControl.Children.Add(dockLblTotal);
 
             _lblTotalItems = new Label();
             _lblTotalItems.Style = CiD.GetStyle("LabelAddControl");

@@ -57,7 +57,7 @@ namespace VisualApplicationFramework.Controls.CustomControl {
         /// Only the call with n equal to 0 adds a header label, and only that call fixes the
         /// control width; this keeps one header per column across rows.
         /// </summary>
-        public void AddControl(FrameworkElement control, string header, DataRepeater<T> repeater, int width, int n) {
+        public void AddControl(FrameworkElement control, string header, StackPanel headerPanel, int width, int n) {
             if(n == 0) {
                 var lblHeader = new Label();
                 lblHeader.Style = CiD.GetStyle("LabelAddControlBold");
@@ -65,7 +65,7 @@ namespace VisualApplicationFramework.Controls.CustomControl {
                 lblHeader.Width = width;
                 control.Width = width;
                 lblHeader.Content = header;
-                repeater.HeaderPanel.Children.Add(lblHeader);
+                headerPanel.Children.Add(lblHeader);
             }
             control.Margin = new Thickness(5, 0, 5, 0);
 
@@ -105,12 +105,13 @@ namespace VisualApplicationFramework.Controls.CustomControl {
             item = dep as ListViewItem;
 
             if(item != null) {
-                while(!(dep is DataRepeater<T>) && n < 1000) {
+                while(!(dep is DataRepeater<T>) && !(dep is RepeaterNavigator<T>) && n < 1000) {
                     dep = VisualTreeHelper.GetParent(dep);
                     n++;
                 }
 
-                (dep as DataRepeater<T>).SetSelectedItem((ListViewItemExt<T>)item);
+                (dep as DataRepeater<T>)?.SetSelectedItem((ListViewItemExt<T>)item);
+                (dep as RepeaterNavigator<T>)?.SetSelectedItem((ListViewItemExt<T>)item);
             }
         }
     }

@@ -155,21 +155,13 @@ namespace VisualApplicationFramework.Controls.CustomControl
             {
                 Dispatcher.Invoke(new Action(() =>
                 {
-                    var totalItems = 1;
                     foreach (var item in _lbMain.Items)
                     {
-                        // This counter skips the last entry in the list, so the final row is never
-                        // reported as selected. For example, with 5 rows only the first 4 are
-                        // checked.
-                        if (_lbMain.Items.Count != totalItems)
-                        {
-                            // Every list item is assumed to be an ItemNavigator<T>; any other item
-                            // type makes the cast yield null and the Selected read throw.
-                            currItem = item as ItemNavigator<T>;
-                            if (currItem.Selected)
-                                currList.Add(currItem.Data);
-                            ++totalItems;
-                        }
+                        // Every list item is assumed to be an ItemNavigator<T>; any other item
+                        // type makes the cast yield null and the Selected read throw.
+                        currItem = item as ItemNavigator<T>;
+                        if (currItem.Selected)
+                            currList.Add(currItem.Data);
                     }
                 }));
             }

@@ -19,7 +19,6 @@ namespace VisualApplicationFramework.Controls.CustomControl
     public class RepeaterNavigator<T> : DockPanel
     {
         private int _addedRow;
-        private int? _previousIndex;
         private readonly Func<GenericFilter, T[]> _call;
         public bool CanAdd { get; set; }
 
@@ -165,9 +164,9 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         public List<T> GetModels()
         {
-            // Drops the last entry, which appears to be the placeholder row kept at the end when
-            // CanAdd is true. On an empty Items, Take(-1) returns an empty list.
-            return Items.Take(Items.Count - 1).ToList();
+            // When CanAdd is true, drops the last entry, the placeholder row kept at the end. On an
+            // empty Items, Take(-1) returns an empty list.
+            return Items.Take(CanAdd ? Items.Count - 1 : Items.Count).ToList();
         }
 
         public void AddItem(ListViewItemExt<T> item, bool onTop, bool isAdd)
@@ -216,22 +215,12 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         public void SetSelectedItem(ListViewItemExt<T> item)
         {
+            ListViewItemExt<T> previous = _lbMain.SelectedItem as ListViewItemExt<T>;
             _lbMain.SelectedItem = item;
 
             CurrentItem = item.Data;
 
-            if (_previousIndex != null)
-            {
-                // The previous row is looked up by its stored index. If rows were removed since,
-                // the index can point at a different row or be out of range.
-                OnSelectRowChange?.Invoke(this, new SelectedChangeEventArgs<T>(item, (ListViewItemExt<T>)_lbMain.Items[_previousIndex.Value]));
-            }
-            else
-            {
-                OnSelectRowChange?.Invoke(this, new SelectedChangeEventArgs<T>(item, null));
-            }
-
-            _previousIndex = _lbMain.SelectedIndex;
+            OnSelectRowChange?.Invoke(this, new SelectedChangeEventArgs<T>(item, previous));
 
             // Selecting the last row with CanAdd set counts as a request for a new row. _addedRow
             // goes negative (-1, -2, ...), giving each new row a distinct temporary id.
@@ -285,11 +274,10 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
             T[] data = _call(_lastFilter);
 
-            // When the query returns null, the loader stays visible and the buttons stay disabled,
-            // because enableButtons(true) is skipped.
+            // A null result counts as no records, so the list is cleared and the buttons come back.
             if (data == null)
             {
-                return;
+                data = new T[0];
             }
 
             Items = data.ToList();
@@ -400,11 +388,9 @@ namespace VisualApplicationFramework.Controls.CustomControl
             _cmbItemXPage = new ComboBox();
             _cmbItemXPage.Style = CiD.GetStyle(ComboboxDictionary.ComboBoxItemXPage.ToString());
             _cmbItemXPage.ItemsSource = new List<int>() { 50, 100, 200, 300 };
-            // The configured default is overwritten two lines later by 50. The handler is attached
-            // afterwards, so neither assignment triggers a refresh.
+            // The handler is attached afterwards, so this assignment does not trigger a refresh.
             _cmbItemXPage.SelectedItem = ConfigurationSetup.Instance().DefaultItemXPage;
             stPanel.Children.Add(_cmbItemXPage);
-            _cmbItemXPage.SelectedItem = 50;
             _cmbItemXPage.SelectionChanged += cmbItemXPage_SelectionChanged;
         }
 
