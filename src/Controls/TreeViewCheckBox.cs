@@ -16,7 +16,7 @@ namespace VisualApplicationFramework.Controls
         {
             var panel = CiD.AddStackPanel(null, StackPanelDictionary.StackPanelHorizontalList, false);
             Header = panel;
-            CheckBox = CiD.AddCheckBox(panel, "", LabelDictionary.LabelAddControlBold, CheckBoxDictionary.CheckBoxNoMin, true, defaultValue, true);
+            CheckBox = CiD.AddCheckBox(panel, labels, labelDictionary, CheckBoxDictionary.CheckBoxNoMin, true, defaultValue, true);
             Content = CiD.AddStackPanel(panel, StackPanelDictionary.StackPanelHorizontalList, false);
             Source = source;
         }

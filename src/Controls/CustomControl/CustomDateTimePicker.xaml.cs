@@ -9,11 +9,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 {
     public partial class CustomDateTimePicker : UserControl
     {
-        /// <summary>
-        /// Value defaults to the moment the type is registered, not to null; every instance starts
-        /// with that same date until set.
-        /// </summary>
-        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(DateTime?), typeof(CustomDateTimePicker), new UIPropertyMetadata(DateTime.Now, PropertyChangedCallback));
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(DateTime?), typeof(CustomDateTimePicker), new UIPropertyMetadata(null, PropertyChangedCallback));
         public static readonly DependencyProperty StringFormatProperty = DependencyProperty.Register("StringFormat", typeof(string), typeof(CustomDateTimePicker), new UIPropertyMetadata((string)"dd/MM/yyyy"));
 
         public DateTime? Value

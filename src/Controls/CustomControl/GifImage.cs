@@ -25,7 +25,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             DependencyProperty.Register(
             "AutoStart", typeof(bool), typeof(GifImage), new UIPropertyMetadata(false, AutoStartPropertyChanged));
         public static readonly DependencyProperty GifSourceProperty =
-             DependencyProperty.Register("GifSource", typeof(string), typeof(GifImage), new UIPropertyMetadata(String.Empty, GifSourcePropertyChanged));
+             DependencyProperty.Register("GifSource", typeof(Bitmap), typeof(GifImage), new UIPropertyMetadata(null, GifSourcePropertyChanged));
 
         bool _isInitialized;
         GifBitmapDecoder _gifDecoder;
@@ -60,7 +60,11 @@ namespace VisualApplicationFramework.Controls.CustomControl
         private static void GifSourcePropertyChanged(DependencyObject sender,
             DependencyPropertyChangedEventArgs e)
         {
-            (sender as GifImage).Initialize();
+            (sender as GifImage)._isInitialized = false;
+            if ((sender as GifImage).HasAnimatedProperties)
+            {
+                (sender as GifImage).StartAnimation();
+            }
         }
 
         private static void VisibilityPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
@@ -87,29 +91,28 @@ namespace VisualApplicationFramework.Controls.CustomControl
         }
 
 
-        public Bitmap GifSource { get;  set; }
+        public Bitmap GifSource
+        {
+            get { return (Bitmap)GetValue(GifSourceProperty); }
+            set { SetValue(GifSourceProperty, value); }
+        }
 
         public Duration duration { get; set; }
 
         
         /// <summary>
-        /// Any nonzero second ends up as 3, so the cycle is 3 seconds; only 0 leaves duration
-        /// unset.
+        /// The cycle lasts second seconds; 0 leaves duration unset.
         /// </summary>
         public GifImage(Bitmap gifSource,  bool autoStart , int second = 3  , ImageDictionary? imageDictionary = null)
         {   
-            if(second != 0)
-            {
-                second = 3;
-            }
             GifSource = gifSource;
-            // AutoStart is set after GifSource, so StartAnimation can build the decoder from the
-            // bitmap already stored.
-            AutoStart = autoStart;
             if(second != 0)
             {
                 duration = new Duration(new TimeSpan(0, 0, second));
             }   
+            // AutoStart is set after GifSource and duration, so StartAnimation can build the
+            // decoder and the animation from the values already stored.
+            AutoStart = autoStart;
             this.Width = 200;
             this.Height = 200;
             if (imageDictionary != null)

@@ -98,9 +98,9 @@ namespace VisualApplicationFramework.Controls.CustomControl
             Grid.SetRow(Icons, 0);
             Grid.SetColumn(Icons, 0); 
 
-            // This replaces Image with an image placed in the shadow layer, built from imageSource
-            // even when the tile was made from bytes or a Bitmap.
-            this.Image = CiD.AddImage(shadowGrid, imageSource, ImageDictionary.ImageButtonBase);
+            // The shadow layer holds its own image, built from imageSource; Image stays the picture
+            // shown.
+            CiD.AddImage(shadowGrid, imageSource, ImageDictionary.ImageButtonBase);
 
             Grid.Background = System.Windows.Media.Brushes.Transparent;
 

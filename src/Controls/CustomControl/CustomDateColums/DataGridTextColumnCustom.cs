@@ -522,8 +522,8 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             if (_filterNumeric != null )
             {
                 // Clearing calls the filter function with a null value to build the key for
-                // removal. The grid must be set here, because it is dereferenced without a check.
-                if (_dateGrid.ClearFilter(Name,_filterNumeric(FilterNumericType.Equal,null)))
+                // removal. Without a grid there is no filter to remove.
+                if (_dateGrid != null && _dateGrid.ClearFilter(Name,_filterNumeric(FilterNumericType.Equal,null)))
                 {
                     //lo reimposto a com'era prima (readonlyproperty)
                     _dateGrid.CanUserAddRows = _dateGrid.CanAdd;
@@ -539,7 +539,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             #region [= FILTER STRING =]
             else if (_filter != null)
             {
-                if (_dateGrid.ClearFilter(Name, _filter(FilterStringType.Equal,null)))
+                if (_dateGrid != null && _dateGrid.ClearFilter(Name, _filter(FilterStringType.Equal,null)))
                 {
                     //lo reimposto a com'era prima (readonlyproperty)
                     _dateGrid.CanUserAddRows = _dateGrid.CanAdd;
@@ -557,7 +557,23 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             {
                 // The date filter function is called with null bounds to produce the filter that
                 // is removed.
-                if (_dateGrid.ClearFilter(Name, _filterDate?.Invoke(FilterDateTimeType.Equal, null, null)))
+                if (_dateGrid != null && _dateGrid.ClearFilter(Name, _filterDate?.Invoke(FilterDateTimeType.Equal, null, null)))
+                {
+                    //lo reimposto a com'era prima (readonlyproperty)
+                    _dateGrid.CanUserAddRows = _dateGrid.CanAdd;
+
+                    //aggiornamento delle icone dei filtri
+                    ButtonGrid.Children.Remove(BtnClear);
+                    ButtonGrid.Children.Add(BtnFilter);
+                    Grid.SetColumn(BtnFilter, 1);
+                }
+            }
+            #endregion
+
+            #region [= FILTER TIMESPAN =]
+            else if (_filterTimeSpan != null)
+            {
+                if (_dateGrid != null && _dateGrid.ClearFilter(Name, _filterTimeSpan(FilterTimeType.Equal, null, null)))
                 {
                     //lo reimposto a com'era prima (readonlyproperty)
                     _dateGrid.CanUserAddRows = _dateGrid.CanAdd;

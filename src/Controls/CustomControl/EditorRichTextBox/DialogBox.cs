@@ -71,7 +71,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.EditorRichTextBox
 
             {
                 saveDlg.InitialDirectory = "C:\\";
-                saveDlg.Filter = "txt files (*.htm)|*.htm|All files (*.html)|*.html";
+                saveDlg.Filter = "htm files (*.htm)|*.htm|html files (*.html)|*.html";
                 // FilterIndex is 1-based, so 2 preselects the "*.html" entry.
                 saveDlg.FilterIndex = 2;
                 saveDlg.RestoreDirectory = true;

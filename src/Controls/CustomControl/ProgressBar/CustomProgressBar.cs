@@ -39,6 +39,10 @@ namespace VisualApplicationFramework.Controls.CustomControl.ProgressBar
 
             _progressBar = CiD.AddProgressBar(this, _barDictionary);
             _label = CiD.AddLabel(this, "", _labelDictionary);
+            if (IsCancellable)
+            {
+                CiD.AddButtonPopUp(this, LocalResources.Resources.Abort, LocalResources.Resources.Abort_Img).Click += MyButtonStop_Click;
+            }
         }
 
 
