@@ -475,10 +475,10 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 var cb = CiD.AddComboBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Type, LabelDictionary.LabelBase);
 
                 //ci aggiungo gli enum per il filtro numeric
-                CiD.AddSourceEnum(cb, typeof(FilterDateTimeType));
+                CiD.AddSourceEnum(cb, typeof(FilterTimeType));
 
                 //imposto di default equal
-                cb.SelectedValue = FilterDateTimeType.Equal.ToInt();
+                cb.SelectedValue = FilterTimeType.Equal.ToInt();
 
                 //dataore nella finestra
                 var dtDateFrom = CiD.AddTimePicker(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.FromTime);
