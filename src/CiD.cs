@@ -2696,6 +2696,10 @@ namespace VisualApplicationFramework
             {
                 multiBinding.Bindings.Add(binding);
             }
+            if (!stringFormat.IsNullOrEmpties())
+            {
+                multiBinding.StringFormat = stringFormat;
+            }
             // NotifyOnSourceUpdated is on so SourceUpdated events fire when any inner binding
             // writes back.
             multiBinding.NotifyOnSourceUpdated = true;

@@ -133,8 +133,8 @@ namespace VisualApplicationFramework
 
         #region Independent Functions
         /// <summary>
-        /// Builds the whole shell; it must run before the Loaded handler, which expects TabPage to
-        /// exist.
+        /// Builds the whole shell, and TabPage in tab mode; the Loaded handler returns when there is
+        /// no TabPage.
         /// </summary>
         protected void HomeMain(Window _windows, string _keyTitle, Bitmap _bitMap, Bitmap _menu)
         {
@@ -307,15 +307,15 @@ namespace VisualApplicationFramework
             try
             {
                 List<string> processList = new List<string>();
-                _ = Process.GetCurrentProcess();
+                var currentProcess = Process.GetCurrentProcess();
 
                 if (WindowsIdentity.GetCurrent() == null)
                 {
                     throw new InvalidCredentialException($"No current user ? !");
                 }
                 // The LIKE match is on process name only, so any process whose name contains the
-                // text counts.
-                var mo = new ManagementObjectSearcher(string.Format($"Select * from Win32_Process where Name like '%NerpClient%'"));
+                // current process's name counts.
+                var mo = new ManagementObjectSearcher(string.Format($"Select * from Win32_Process where Name like '%{currentProcess.ProcessName}%'"));
                 var moCollection = mo.Get();
 
                 if (moCollection.Count > 0)

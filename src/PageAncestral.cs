@@ -175,7 +175,8 @@ namespace VisualApplicationFramework
 
             if (wind.ContainsKey(namePage))
             {
-                focusTab(wind[namePage] as PageAncestral);
+                if (ConfigurationSetup.Instance().TabVisualization)
+                    focusTab(wind[namePage] as PageAncestral);
                 wind[namePage].Close();
             }
 

@@ -145,6 +145,7 @@ namespace VisualApplicationFramework
             // a language change.
             Lbl_User = CiD.AddLabel(null, LocalResources.Resources.Login_User, LabelDictionary.LabelLogin);
             Username = CiD.AddComboBox(stackCont, LocalResources.Resources.Login_User, Lbl_User, ComboboxDictionary.ComboBoxBody);
+            Username.IsEditable = true;
             Lbl_Password = CiD.AddLabel(null, LocalResources.Resources.Login_Password, LabelDictionary.LabelLogin);
             Password = CiD.AddPasswordBox(stackCont, LocalResources.Resources.Login_Password, Lbl_Password);
 
@@ -154,6 +155,7 @@ namespace VisualApplicationFramework
             {
                 Lbl_Server = CiD.AddLabel(null, LocalResources.Resources.Login_Server, LabelDictionary.LabelLogin);
                 Server = CiD.AddComboBox(stackCont, LocalResources.Resources.Login_Server, Lbl_Server, ComboboxDictionary.ComboBoxBody);
+                Server.IsEditable = true;
             }
 
             Lbl_Language = CiD.AddLabel(null, LocalResources.Resources.Language, LabelDictionary.LabelLogin);

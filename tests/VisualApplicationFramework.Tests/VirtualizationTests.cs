@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common.Model;
 using VisualApplicationFramework.Controls.Virtualization;
 using Xunit;
 
@@ -8,10 +9,9 @@ namespace VisualApplicationFramework.Tests
 {
     public class VirtualizationTests
     {
-        public class Item
+        public class Item : Models
         {
             public int Value { get; set; }
-            public bool Selected { get; set; }
         }
 
         private class Provider : IItemsProvider<Item>
@@ -65,6 +65,8 @@ namespace VisualApplicationFramework.Tests
             Assert.Equal(13, collection.IndexOf(item));
             Assert.Equal(-1, collection.IndexOf(new Item { Value = 3 }));
 
+            collection.Refresh(-1);
+            Assert.Same(first, collection[3]);
             collection.Refresh(collection.IndexOf(item));
             Assert.Equal(-1, collection.IndexOf(item));
             Assert.NotSame(item, collection[13]);
@@ -73,18 +75,22 @@ namespace VisualApplicationFramework.Tests
         }
 
         [Fact]
-        public void CheckedLoaded_SelectsOnlyFetchedItems()
+        public void CheckedLoaded_SelectsOnlyFetchedItems_AndNotifiesThem()
         {
             var collection = new NewVirtualCollection<Item>(new Provider(), 10);
             collection.RefreshAll();
             Item loaded = collection[0];
+            int changed = 0;
+            loaded.PropertyChanged += (s, e) => changed++;
 
             collection.CheckedLoaded();
             Assert.True(loaded.Selected);
+            Assert.Equal(1, changed);
             Assert.False(collection[10].Selected);
 
             collection.UnCheckedLoaded();
             Assert.False(loaded.Selected);
+            Assert.Equal(2, changed);
         }
     }
 }

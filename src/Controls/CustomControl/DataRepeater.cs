@@ -186,8 +186,10 @@ namespace VisualApplicationFramework.Controls.CustomControl {
         /// </summary>
         private void update(bool execCall = false) {
             enableButtons(false);
-            Items = _call(_lastFilter);
-            TotalItems = Items?.Length ?? 0;
+            var result = _call(_lastFilter);
+            // Items starts empty and gets each row's data as the handlers add the rows.
+            Items = new T[0];
+            TotalItems = result?.Length ?? 0;
             // Clearing is marshalled because the call above may run off the UI thread.
             this.Dispatcher.Invoke(() => {
                 _selectAll.IsChecked = false;
@@ -196,7 +198,7 @@ namespace VisualApplicationFramework.Controls.CustomControl {
             });
 
 
-            OnDataChanged?.Invoke(this, new DataRepeaterEventArgs<T>(Items));
+            OnDataChanged?.Invoke(this, new DataRepeaterEventArgs<T>(result));
             enableButtons(true);
 
         }

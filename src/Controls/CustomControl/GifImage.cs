@@ -127,6 +127,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             // the stream stays open for the decoder.
             System.IO.Stream stream = new MemoryStream();
             GifSource.Save(stream, ImageFormat.Gif);
+            stream.Position = 0;
 
             _gifDecoder = new GifBitmapDecoder(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
             // The animation runs 0 to Count - 1 over duration; a 10-frame GIF at 3 seconds shows

@@ -240,6 +240,9 @@ namespace VisualApplicationFramework.Controls.CustomControl
                     // total. ItemsXpage must be non-zero here, or the division throws.
                     TotalPages = Items.Length / ItemsXpage;
                     if (Items.Length % ItemsXpage != 0) TotalPages += 1;
+                    // In lazy mode Items is one page, so a full page means a following one may
+                    // exist.
+                    if (IsLazy) TotalPages = CurrentPage + (Items.Length == ItemsXpage ? 1 : 0);
                     TotalItems = Items.Length;
                 }
                 else
@@ -257,9 +260,10 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
 
             // A page is the half-open range [start, stop) over Items, with stop clamped to
-            // TotalItems. Page 3 at 20 per page with 45 items gives start 40 and stop 45. When
-            // CurrentPage is 0, start goes negative, so subscribers must guard against that.
-            var start = (CurrentPage - 1) * ItemsXpage;
+            // TotalItems. Page 3 at 20 per page with 45 items gives start 40 and stop 45. In lazy
+            // mode Items is the page itself, so start is 0. When CurrentPage is 0, start goes
+            // negative, so subscribers must guard against that.
+            var start = IsLazy ? 0 : (CurrentPage - 1) * ItemsXpage;
             var stop = start + ItemsXpage;
             if (stop > TotalItems) stop = TotalItems;
 

@@ -285,11 +285,16 @@ namespace VisualApplicationFramework.Controls.CustomControl
             if (Items != null)
             {
                 // Ceiling division. For example, 230 items at 100 per page gives 2, and the
-                // remainder of 30 raises it to 3.
+                // remainder of 30 raises it to 3. In lazy mode Items is one page, so a full page
+                // means a following one may exist.
                 TotalPages = Items.Count / ItemsXpage;
                 if (Items.Count % ItemsXpage != 0)
                 {
                     TotalPages++;
+                }
+                if (IsLazy)
+                {
+                    TotalPages = CurrentPage + (Items.Count == ItemsXpage ? 1 : 0);
                 }
                 TotalItems = Items.Count;
             }
@@ -306,9 +311,9 @@ namespace VisualApplicationFramework.Controls.CustomControl
             });
 
             // Zero-based slice of the current page. Page 3 at 100 per page gives start 200 and
-            // stop 300, capped to TotalItems, such as 230. In lazy mode these offsets still index
-            // the returned array, which holds only one page.
-            int start = (CurrentPage - 1) * ItemsXpage;
+            // stop 300, capped to TotalItems, such as 230. In lazy mode the returned array is the
+            // page itself, so the slice starts at 0.
+            int start = IsLazy ? 0 : (CurrentPage - 1) * ItemsXpage;
             int stop = start + ItemsXpage;
 
             if (stop > TotalItems)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Common.Model;
 
 namespace VisualApplicationFramework.Controls.Virtualization
 {
@@ -11,7 +12,7 @@ namespace VisualApplicationFramework.Controls.Virtualization
     /// items is fetched the first time one of its items is read. Callers detach and reattach
     /// ItemsSource around RefreshAll, Refresh and Clear, so no collection change is raised.
     /// </summary>
-    public class NewVirtualCollection<T> : IList, INotifyPropertyChanged, IDisposable
+    public class NewVirtualCollection<T> : IList, INotifyPropertyChanged, IDisposable where T : Models
     {
         #region Fields
 
@@ -86,10 +87,13 @@ namespace VisualApplicationFramework.Controls.Virtualization
         }
 
         /// <summary>
-        /// Forgets the page that holds index, so it is fetched again when next read.
+        /// Forgets the page that holds index, so it is fetched again when next read. A negative
+        /// index, an item not among the fetched pages, refreshes nothing.
         /// </summary>
         public void Refresh(int index)
         {
+            if (index < 0)
+                return;
             _pages.Remove(index / _pageSize);
         }
 
@@ -154,12 +158,12 @@ namespace VisualApplicationFramework.Controls.Virtualization
 
         private void _setSelected(bool selected)
         {
-            // The items are the host's models; Selected is bound at run time.
             foreach (IList<T> page in _pages.Values)
             {
                 foreach (T item in page)
                 {
-                    ((dynamic)item).Selected = selected;
+                    item.Selected = selected;
+                    item.DataChanged();
                 }
             }
         }

@@ -188,6 +188,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 if (model.Selected != selected)
                 {
                     model.Selected = selected;
+                    model.DataChanged();
                     _selectorHandler?.Invoke(selected, model);
                 }
             }
