@@ -16,6 +16,10 @@ namespace Host
         [STAThread]
         public static void Main()
         {
+            if (HomeAncestral.AlreadyOpen())
+            {
+                return;
+            }
             var app = new Application();
             app.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/VisualApplicationFramework;component/Themes/Styles.xaml") });
 
@@ -51,6 +55,9 @@ namespace Host
             GlobalProperty.Instance().Home = home;
             GlobalProperty.Instance().OpenWindows.Add(home.Name, home);
             ShellRegistry.Register(home);
+            // Closing the home ends the program, even with tabbed pages still registered.
+            Application.Current.MainWindow = home;
+            Application.Current.ShutdownMode = ShutdownMode.OnMainWindowClose;
             home.Show();
             ((Login)sender).CloseWindow(true);
         }

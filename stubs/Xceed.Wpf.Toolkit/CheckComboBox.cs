@@ -1,6 +1,5 @@
 // Stand-in for CheckComboBox of Xceed.Wpf.Toolkit (package Extended.Wpf.Toolkit), which the package
 // registry does not serve. Written from the library's callers only.
-using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -23,12 +22,6 @@ namespace Xceed.Wpf.Toolkit
             set { SelectedValuePath = value; }
         }
 
-        /// <summary>
-        /// Name of the items' bool member that holds their checked state: read when the items are
-        /// given, written when an item is checked or unchecked.
-        /// </summary>
-        public string SelectedMemberPath { get; set; }
-
         public CheckComboBox()
         {
             SelectionMode = SelectionMode.Multiple;
@@ -40,39 +33,6 @@ namespace Xceed.Wpf.Toolkit
             var itemStyle = new Style(typeof(ListBoxItem));
             itemStyle.Setters.Add(new Setter(TemplateProperty, new ControlTemplate(typeof(ListBoxItem)) { VisualTree = checkBox }));
             ItemContainerStyle = itemStyle;
-        }
-
-        protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
-        {
-            base.OnItemsSourceChanged(oldValue, newValue);
-            if (SelectedMemberPath != null)
-            {
-                foreach (object item in Items)
-                {
-                    if ((bool)item.GetType().GetProperty(SelectedMemberPath).GetValue(item))
-                    {
-                        SelectedItems.Add(item);
-                    }
-                }
-            }
-        }
-
-        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
-        {
-            base.OnSelectionChanged(e);
-            if (SelectedMemberPath != null)
-            {
-                SetSelectedMember(e.AddedItems, true);
-                SetSelectedMember(e.RemovedItems, false);
-            }
-        }
-
-        private void SetSelectedMember(IList items, bool selected)
-        {
-            foreach (object item in items)
-            {
-                item.GetType().GetProperty(SelectedMemberPath).SetValue(item, selected);
-            }
         }
     }
 }

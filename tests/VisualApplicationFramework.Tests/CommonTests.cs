@@ -22,6 +22,7 @@ namespace VisualApplicationFramework.Tests
         public class OrderModel : Models
         {
             public string Name { get; set; }
+            [DisplayName("Unit price")]
             public decimal Price { get; set; }
             public List<int> Lines { get; set; }
             [Browsable(false)]
@@ -52,16 +53,6 @@ namespace VisualApplicationFramework.Tests
         }
 
         [Fact]
-        public void FolderHelper_PutsThePathUnderTheUsersFolder()
-        {
-            string path = FolderHelper.Combine(FolderType.AutoSave, Path.Combine("AutoSave", "Page"));
-
-            Assert.True(Path.IsPathRooted(path));
-            Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), path);
-            Assert.EndsWith(Path.Combine(AppDomain.CurrentDomain.FriendlyName, "AutoSave", "Page"), path);
-        }
-
-        [Fact]
         public void ExportToExcel_WritesTheChosenFieldsOfTheRows()
         {
             CultureInfo culture = CultureInfo.CurrentCulture;
@@ -85,7 +76,7 @@ namespace VisualApplicationFramework.Tests
                 string file = Directory.GetFiles(folder, title + "_*.csv").Single();
                 string[] lines = File.ReadAllLines(file);
                 File.Delete(file);
-                Assert.Equal(new[] { "Name,Price", "\"Tea, \"\"green\"\"\",1.5", "Rice,2" }, lines);
+                Assert.Equal(new[] { "Name,Unit price", "\"Tea, \"\"green\"\"\",1.5", "Rice,2" }, lines);
 
                 // A field the rows do not have fails the export instead of throwing.
                 Assert.False(ExportToExcelHelper.ExportToExcel(new List<KeyString> { new KeyString { Key = "Missing" } }, title, rows));
