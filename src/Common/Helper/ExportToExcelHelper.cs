@@ -29,7 +29,7 @@ namespace Common.Helper
         }
 
         /// <summary>
-        /// Writes the fields of the rows, under a header row of the fields' names, to a CSV file
+        /// Writes the fields of the rows, under a header row of their display names, to a CSV file
         /// in the user's Documents folder named after the title and the time, e.g.
         /// Orders_20240131_142500.csv. Values and separator follow the current culture, as Excel
         /// reads them. Returns false, and logs why, when the file cannot be written.
