@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -68,6 +69,7 @@ namespace VisualApplicationFramework
             AnimationTimer.Interval = new TimeSpan(0, 0, 0, 0, 20);
             AnimationTimer.Tick += HandleWorldTimerTick;
             AnimationTimer.Start();
+            Closed += (sender, e) => AnimationTimer.Stop();
         }
 
         #endregion Constructors
@@ -145,10 +147,11 @@ namespace VisualApplicationFramework
 
         protected void SettingWindows(string keyTitle, WindowsDictionary style = WindowsDictionary.WindowsPopUpBase)
         {
-            // A WPF Name must be a valid identifier, so spaces and hyphens become underscores:
-            // "Order - List" gives "Order___List". Other invalid characters still make the setter
-            // throw. This also replaces the "PopUp" name set just before.
-            Name = keyTitle.Replace(' ', '_').Replace('-', '_');
+            // A WPF Name must be a valid identifier, so every character that is not a letter,
+            // digit or underscore becomes an underscore, and a leading digit gets one before it:
+            // "Order - List" gives "Order___List". This also replaces the "PopUp" name set just
+            // before.
+            Name = Regex.Replace(keyTitle, @"^(?=\d)|\W", "_");
             Style = CiD.GetStyle(style.ToString());
             MainDockPanel.Style = CiD.GetStyle("DockPanelMainPopUp");
             WindowStartupLocation = WindowStartupLocation.CenterScreen;

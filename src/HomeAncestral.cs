@@ -315,8 +315,8 @@ namespace VisualApplicationFramework
                 }
                 // The LIKE match is on process name only, so any process whose name contains the
                 // current process's name counts.
-                var mo = new ManagementObjectSearcher(string.Format($"Select * from Win32_Process where Name like '%{currentProcess.ProcessName}%'"));
-                var moCollection = mo.Get();
+                using var mo = new ManagementObjectSearcher(string.Format($"Select * from Win32_Process where Name like '%{currentProcess.ProcessName}%'"));
+                using var moCollection = mo.Get();
 
                 if (moCollection.Count > 0)
                 {
@@ -327,6 +327,7 @@ namespace VisualApplicationFramework
                         // GetOwner fills the array with user name at index 0 and domain at index
                         // 1.
                         managementObject.InvokeMethod("GetOwner", argList);
+                        managementObject.Dispose();
 
                         string _username = (string)argList[0];
                         // The key is "domain/user"; processes run by different users never

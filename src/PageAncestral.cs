@@ -855,6 +855,7 @@ ev1.Source is TabControl))
             }
 
             dispose(false);
+            System.GC.SuppressFinalize(this);
         }
 
         /// <summary>
@@ -983,8 +984,8 @@ ev1.Source is TabControl))
 
 
         /// <summary>
-        /// Dispose calls OnDispose. The finalizer and OnClosed call OnFinalize, so a closed page
-        /// that is later disposed runs both hooks.
+        /// Dispose calls OnDispose. OnClosed or else the finalizer calls OnFinalize, once, so a
+        /// closed page that is later disposed runs both hooks.
         /// </summary>
         private void dispose(bool disposing)
         {

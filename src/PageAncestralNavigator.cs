@@ -201,7 +201,7 @@ namespace VisualApplicationFramework
                         // Success needs all of these: at least one server, at least one element, a
                         // confirmed dialog, and the assign delegate returning true. Any other
                         // outcome, including cancelling, shows the failure popup.
-                        if (idServers.Any() && selected.Any() && popUpServer.DialogResult == true && (assignServerSlave?.Invoke(entityType, selected, idServers) ?? false))
+                        if (idServers.Any() && (selected?.Any() ?? false) && popUpServer.DialogResult == true && (assignServerSlave?.Invoke(entityType, selected, idServers) ?? false))
                         {
                             new PopUp(TypePopUp.Info, Labels.OperationDone, null, TextBlockDictionary.TextBlockTitlePopUp,
                                 LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase).ShowEx();

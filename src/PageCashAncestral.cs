@@ -51,6 +51,7 @@ namespace VisualApplicationFramework
             AnimationTimer.Interval = new TimeSpan(0, 0, 0, 0, 20);
             AnimationTimer.Tick += HandleWorldTimerTick;
             AnimationTimer.Start();
+            Closed += (sender, e) => AnimationTimer.Stop();
             MainPanelsBorder = CiD.AddBorder(null, BorderDictionary.BorderGlobal);
             Content = MainPanelsBorder;
             MainPanels = CiD.AddDockPanel(MainPanelsBorder, DockPanelDictionary.DockPanelMain);

@@ -168,12 +168,16 @@ namespace VisualApplicationFramework.Progress_Bar
                     {
                         textmsg = LocalResources.Resources.AbortOp;
                     }
+                    else if (e.Error != null)
+                    {
+                        textmsg = LocalResources.Resources.OnError;
+                    }
                     else
                     {
                         textmsg = LocalResources.Resources.CompletedOp;
                     }
 
-                    PopUp popup = new PopUp(TypePopUp.Info, textmsg, null, TextBlockDictionary.TextBlockPopUp, LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase);
+                    PopUp popup = new PopUp(e.Error != null ? TypePopUp.Error : TypePopUp.Info, textmsg, null, TextBlockDictionary.TextBlockPopUp, LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase);
                     popup.ShowEx();
                 }
                 Close();
@@ -229,16 +233,20 @@ namespace VisualApplicationFramework.Progress_Bar
 
         /// <summary>
         /// Resets the position and wires the caller's handlers before starting. RunWorkerAsync
-        /// throws while the worker is still busy, and that exception is only logged. Show opens the
-        /// popup non-modally while the work runs.
+        /// throws while the worker is still busy, and that exception is only logged; the position
+        /// and the handlers of the running work are then left as they are. Show opens the popup
+        /// non-modally while the work runs.
         /// </summary>
         public void StartWorker(object obj = null)
         {
             try
             {
-                _progressState = 0;
-                _backgroundWorker.DoWork += DoWork;
-                _backgroundWorker.RunWorkerCompleted += RunWorkerCompleted;
+                if (!_backgroundWorker.IsBusy)
+                {
+                    _progressState = 0;
+                    _backgroundWorker.DoWork += DoWork;
+                    _backgroundWorker.RunWorkerCompleted += RunWorkerCompleted;
+                }
                 _backgroundWorker.RunWorkerAsync(obj);
                 Show();
             }

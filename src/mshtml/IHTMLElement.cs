@@ -7,7 +7,7 @@ namespace mshtml
 	/// <summary>
 	/// Bound by Guid to an existing COM interface; only the DispIds here drive member lookup.
 	/// </summary>
-	[ComImport, Guid("3050F1FF-98B5-11CF-BB82-00AA00BDCE0B")]
+	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("3050F1FF-98B5-11CF-BB82-00AA00BDCE0B")]
 	public interface IHTMLElement
 	{
 		[DispId(-2147418038)]

@@ -7,7 +7,7 @@ namespace mshtml
 	/// <summary>
 	/// Exposes only range creation from the current selection.
 	/// </summary>
-	[ComImport, Guid("3050F25A-98B5-11CF-BB82-00AA00BDCE0B")]
+	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("3050F25A-98B5-11CF-BB82-00AA00BDCE0B")]
 	public interface IHTMLSelectionObject
 	{
 		/// <summary>

@@ -7,7 +7,7 @@ namespace mshtml
 	/// <summary>
 	/// Declares only the background member of the COM style interface.
 	/// </summary>
-	[ComImport, Guid("3050F25E-98B5-11CF-BB82-00AA00BDCE0B")]
+	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("3050F25E-98B5-11CF-BB82-00AA00BDCE0B")]
 	public interface IHTMLStyle
 	{
 		/// <summary>
