@@ -41,7 +41,8 @@ namespace VisualApplicationFramework.Controls.CustomControl
         }
 
         /// <summary>
-        /// Keeps the text box in step with Value; a null Value clears the text.
+        /// Keeps the text box in step with Value, written with StringFormat and the invariant
+        /// culture that the text is parsed back with; a null Value clears the text.
         /// </summary>
         private static void PropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs args)
         {
@@ -54,7 +55,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             }
             else
             {
-                control.PART_TextBox.Text = date.Value.ToString(control.StringFormat);
+                control.PART_TextBox.Text = date.Value.ToString(control.StringFormat, CultureInfo.InvariantCulture);
             }
 
         }
@@ -72,6 +73,9 @@ namespace VisualApplicationFramework.Controls.CustomControl
                 this.SetValue(ValueProperty, null);
                 return;
             }
+            // Text that still shows Value leaves it as it is, so a time the format hides is kept.
+            if (Value.HasValue && textbox == Value.Value.ToString(StringFormat, CultureInfo.InvariantCulture))
+                return;
 
             if (DateTime.TryParseExact(textbox, this.StringFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result))
             {
@@ -81,7 +85,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             {
                 // Unparseable text is discarded and the box is restored to the current Value, so
                 // Value never takes a bad date.
-                PART_TextBox.Text = Value.HasValue ? Value.Value.ToString(StringFormat) : "";
+                PART_TextBox.Text = Value.HasValue ? Value.Value.ToString(StringFormat, CultureInfo.InvariantCulture) : "";
             }
         }
 

@@ -129,15 +129,15 @@ namespace VisualApplicationFramework.Controls.CustomControl
         }
 
         /// <summary>
-        /// Reads the displayed text, not Value; with Format set, text that does not match throws
-        /// instead of returning null.
+        /// Reads the displayed text, not Value; without Format the text is the tick count, and with
+        /// Format set, text that does not match throws instead of returning null.
         /// </summary>
         public TimeSpan? ToTimeSpan()
         {
             if (Format.IsNullOrEmpties())
             {
-                if (TimeSpan.TryParse(this.Text, out TimeSpan timeSpan))
-                    return timeSpan;
+                if (long.TryParse(this.Text, NumberStyles.Any, CultureInfo.CurrentCulture, out long ticks))
+                    return new TimeSpan(ticks);
                 else
                     return null;
             }

@@ -112,6 +112,9 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
 		private void applyFilters()
 		{
+			// The view refuses a new filter while a row edit is open, so the edit is committed
+			// first.
+			CommitEdit(DataGridEditingUnit.Row, true);
 			var collectionView = CollectionViewSource.GetDefaultView(ItemsSource);
 			if (collectionView == null)
 			{

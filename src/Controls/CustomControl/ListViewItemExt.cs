@@ -54,16 +54,16 @@ namespace VisualApplicationFramework.Controls.CustomControl {
         }
 
         /// <summary>
-        /// Only the call with n equal to 0 adds a header label, and only that call fixes the
-        /// control width; this keeps one header per column across rows.
+        /// Only the call with n equal to 0 adds a header label, which keeps one header per column
+        /// across rows; every call fixes the control width, so the columns line up under it.
         /// </summary>
         public void AddControl(FrameworkElement control, string header, StackPanel headerPanel, int width, int n) {
+            control.Width = width;
             if(n == 0) {
                 var lblHeader = new Label();
                 lblHeader.Style = CiD.GetStyle("LabelAddControlBold");
                 lblHeader.Margin = new Thickness(5,0,5,0);
                 lblHeader.Width = width;
-                control.Width = width;
                 lblHeader.Content = header;
                 headerPanel.Children.Add(lblHeader);
             }

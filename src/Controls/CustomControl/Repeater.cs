@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -60,7 +61,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
         }
         public T CurrentItem
         {
-            get { return (T) DataGrid.CurrentItem; }
+            get { return DataGrid.CurrentItem is T item ? item : default; }
             set { DataGrid.CurrentItem = value; }
         }
 
@@ -236,8 +237,8 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         private void selectAll_Unchecked(object sender, RoutedEventArgs e)
         {
-            // The foreach cast throws if any row in DataGrid.Items is not a Models.
-            foreach (Models row in DataGrid.Items)
+            // Only Models rows are walked, so the new-row placeholder is skipped.
+            foreach (Models row in DataGrid.Items.OfType<Models>())
             {
                 row.Selected = false;
                 row.DataChanged();
@@ -246,7 +247,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         private void selectAll_Checked(object sender, RoutedEventArgs e)
         {
-            foreach (Models row in DataGrid.Items)
+            foreach (Models row in DataGrid.Items.OfType<Models>())
             {
                 row.Selected = true;
                 row.DataChanged();

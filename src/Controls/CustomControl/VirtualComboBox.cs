@@ -61,10 +61,12 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         private void update() {
             // ItemsSource is detached while the collection reloads so the combo does not react to
-            // a half-refreshed source, then it is reattached.
+            // a half-refreshed source, then it is reattached and the selected value set again.
+            var selectedValue = SelectedValue;
             ItemsSource = null;
             _virtualCollection.RefreshAll();
             ItemsSource = _virtualCollection;
+            SelectedValue = selectedValue;
             TotalItems = _virtualCollection.Count;
         }
     }

@@ -252,6 +252,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             {
                 _setCounter(0);
                 _selectAll.IsChecked = false;
+                SelectedItems.Clear();
                 DataGrid.ItemsSource = null;
                 _virtualCollection.Clear();
             });
@@ -343,6 +344,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         private void _selectall_unchecked(object sender, RoutedEventArgs e)
         {
+            SelectedItems.Clear();
             _virtualCollection.UnCheckedLoaded();
         }
 

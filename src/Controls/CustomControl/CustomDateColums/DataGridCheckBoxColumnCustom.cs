@@ -202,8 +202,8 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             ClearInternalFilter();
         }
         /// <summary>
-        /// Opens a yes/no popup, applies the predicate built from the chosen value, then swaps the
-        /// filter button for the clear button.
+        /// Opens a yes/no popup, applies the predicate built from the chosen value, then, when
+        /// there is a grid to filter, swaps the filter button for the clear button.
         /// </summary>
         private void SetFilter()
         {
@@ -237,7 +237,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 _dateGrid.CanUserAddRows = false;
             }
 
-            if (ButtonGrid != null)
+            if (ButtonGrid != null && _dateGrid != null)
             {
                 ButtonGrid.Children.Remove(BtnFilter);
                 if (!ButtonGrid.Children.Contains(BtnClear))
