@@ -1,4 +1,5 @@
 using Common.GlobalProperties;
+using Common.Helper;
 using Common.Model.Filter;
 using System;
 using System.Collections.Generic;
@@ -66,8 +67,8 @@ namespace VisualApplicationFramework.Controls.CustomControl
         public int CurrentPage
         {
             // The page number is stored only as the text box text, so whatever the user types is
-            // the value. Text that is not an integer makes Convert.ToInt32 throw on the next read.
-            get => Dispatcher.Invoke(() => Convert.ToInt32(_txtBoxSelectPage.Text));
+            // the value. Text that is not an integer reads as 0, which the page moves clamp to 1.
+            get => Dispatcher.Invoke(() => int.TryParse(_txtBoxSelectPage.Text, out int page) ? page : 0);
             private set => Dispatcher.Invoke(() => _txtBoxSelectPage.Text = value.ToString());
         }
         public int TotalPages
@@ -171,7 +172,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         public void AddItem(ItemNavigator<T> item)
         {
-            _lbMain.Items.Add(item);
+            Dispatcher.Invoke(() => _lbMain.Items.Add(item));
         }
 
         public void SetSelectedItem(ItemNavigator<T> item)
@@ -208,31 +209,35 @@ namespace VisualApplicationFramework.Controls.CustomControl
         /// <summary>
         /// This runs on worker threads from the click handlers, so every control access goes
         /// through the Dispatcher. _lastFilter must already be set by Update, or the filter
-        /// assignments throw.
+        /// assignments throw and the error is logged.
         /// </summary>
         private void update(bool execCall = false)
         {
             enableButtons(false);
 
-            // In lazy mode the source pages on the server from CurrentPage and ItemsPerPage.
-            // Otherwise zeros ask for every record, and later page moves only slice the array
-            // already fetched.
-            if (IsLazy)
+            try
             {
-                _lastFilter.CurrentPage = CurrentPage;
-                _lastFilter.ItemsPerPage = ItemsXpage;
-            }
-            else
-            {
-                _lastFilter.CurrentPage = 0;
-                _lastFilter.ItemsPerPage = 0;
-            }
+                // In lazy mode the source pages on the server from CurrentPage and ItemsPerPage.
+                // Otherwise zeros ask for every record, and later page moves only slice the array
+                // already fetched.
+                if (IsLazy)
+                {
+                    _lastFilter.CurrentPage = CurrentPage;
+                    _lastFilter.ItemsPerPage = ItemsXpage;
+                }
+                else
+                {
+                    _lastFilter.CurrentPage = 0;
+                    _lastFilter.ItemsPerPage = 0;
+                }
 
-            // Outside lazy mode the source is called only when execCall is set, which only Update
-            // does. Page and size changes reuse Items and the totals from that call.
-            if (IsLazy || execCall)
-            {
-                Items = _call(_lastFilter);
+                // Outside lazy mode the source is called only when execCall is set, which only
+                // Update does. Page and size changes reuse Items from that call, and the page count
+                // follows the current page size.
+                if (IsLazy || execCall)
+                {
+                    Items = _call(_lastFilter);
+                }
                 if (Items != null)
                 {
                     // Round up so a partial last page still counts. For example, 45 items at 20
@@ -250,26 +255,32 @@ namespace VisualApplicationFramework.Controls.CustomControl
                     TotalPages = 0;
                     TotalItems = 0;
                 }
+
+                Dispatcher.Invoke(new Action(() =>
+                {
+                    _selectAll.IsChecked = false;
+                    _lbMain.Items.Clear();
+                }));
+
+
+                // A page is the half-open range [start, stop) over Items, with stop clamped to
+                // TotalItems. Page 3 at 20 per page with 45 items gives start 40 and stop 45. In
+                // lazy mode Items is the page itself, so start is 0. When CurrentPage is 0, start
+                // goes negative, so subscribers must guard against that.
+                var start = IsLazy ? 0 : (CurrentPage - 1) * ItemsXpage;
+                var stop = start + ItemsXpage;
+                if (stop > TotalItems) stop = TotalItems;
+
+                // The control adds no rows itself. Subscribers get the full array and fill the
+                // list through AddItem, and Items may be null when the source returned nothing.
+                OnDataChanged?.Invoke(this, new DataChangedEventArgs<T>(Items, start, stop));
             }
-
-            Dispatcher.Invoke(new Action(() =>
+            catch (Exception ex)
             {
-                _selectAll.IsChecked = false;
-                _lbMain.Items.Clear();
-            }));
-
-
-            // A page is the half-open range [start, stop) over Items, with stop clamped to
-            // TotalItems. Page 3 at 20 per page with 45 items gives start 40 and stop 45. In lazy
-            // mode Items is the page itself, so start is 0. When CurrentPage is 0, start goes
-            // negative, so subscribers must guard against that.
-            var start = IsLazy ? 0 : (CurrentPage - 1) * ItemsXpage;
-            var stop = start + ItemsXpage;
-            if (stop > TotalItems) stop = TotalItems;
-
-            // The control adds no rows itself. Subscribers get the full array and fill the list
-            // through AddItem, and Items may be null when the source returned nothing.
-            OnDataChanged?.Invoke(this, new DataChangedEventArgs<T>(Items, start, stop));
+                // A failing source, or a page move before Update set the filter, is logged, and
+                // the buttons come back below.
+                Logger.Error(ex);
+            }
 
             enableButtons(true);
         }
@@ -434,15 +445,15 @@ namespace VisualApplicationFramework.Controls.CustomControl
         }
 
         /// <summary>
-        /// Button and loader state changes are queued with BeginInvoke and not waited on. As a
-        /// result, OnLoading and OnLoaded fire on the caller's thread, possibly before the UI
-        /// reflects the change.
+        /// Button and loader state changes are made through Invoke and waited on, so the page
+        /// buttons and the size box are off before the source is called. OnLoading and OnLoaded
+        /// fire on the caller's thread.
         /// </summary>
         private void enableButtons(bool enabled)
         {
             if (!enabled)
                 OnLoading?.Invoke(this, new EventArgs());
-            Dispatcher.BeginInvoke(new Action(() =>
+            Dispatcher.Invoke(new Action(() =>
             {
                 if (enabled)
                     gifImage.Visibility = Visibility.Hidden;
@@ -454,6 +465,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
                 _btnNext.IsEnabled = enabled;
                 _btnLast.IsEnabled = enabled;
                 _txtBoxSelectPage.IsEnabled = enabled;
+                _cmbItemXPage.IsEnabled = enabled;
             }
 
             ));

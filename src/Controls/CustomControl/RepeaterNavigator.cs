@@ -1,6 +1,7 @@
 namespace VisualApplicationFramework.Controls.CustomControl
 {
     using Common.GlobalProperties;
+    using Common.Helper;
     using Common.Model.Filter;
     using System;
     using System.Collections.Generic;
@@ -26,10 +27,10 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         public int CurrentPage
         {
-            // The page box is user-editable text, so Convert.ToInt32 throws FormatException on
-            // non-numeric input and returns 0 for an empty string. Dispatcher.Invoke lets the
-            // navigation tasks read it from a pool thread.
-            get => Dispatcher.Invoke(() => Convert.ToInt32(_txtBoxSelectPage.Text));
+            // The page box is user-editable text, so non-numeric input or an empty string reads
+            // as 0, which the page moves clamp to 1. Dispatcher.Invoke lets the navigation tasks
+            // read it from a pool thread.
+            get => Dispatcher.Invoke(() => int.TryParse(_txtBoxSelectPage.Text, out int page) ? page : 0);
             private set => Dispatcher.Invoke(() => _txtBoxSelectPage.Text = value.ToString());
         }
 
@@ -177,7 +178,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
                 {
                     Items.Insert(0, item.Data);
                 }
-                _lbMain.Items.Insert(0, item);
+                Dispatcher.Invoke(() => _lbMain.Items.Insert(0, item));
             }
             else
             {
@@ -185,7 +186,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
                 {
                     Items.Add(item.Data);
                 }
-                _lbMain.Items.Add(item);
+                Dispatcher.Invoke(() => _lbMain.Items.Add(item));
             }
             TotalItems = Items.Count();
         }
@@ -254,74 +255,85 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         /// <summary>
         /// Runs on a pool thread from the navigation handlers, so every UI access goes through the
-        /// dispatcher.
+        /// dispatcher. An error is logged and the buttons come back.
         /// </summary>
         private void update(bool execCall = false)
         {
             enableButtons(false);
-            if (IsLazy)
+            try
             {
-                // Lazy mode asks the query for one page; otherwise zeros ask for everything, and
-                // paging happens here through start/stop.
-                _lastFilter.CurrentPage = CurrentPage;
-                _lastFilter.ItemsPerPage = ItemsXpage;
-            }
-            else
-            {
-                _lastFilter.CurrentPage = 0;
-                _lastFilter.ItemsPerPage = 0;
-            }
-
-            T[] data = _call(_lastFilter);
-
-            // A null result counts as no records, so the list is cleared and the buttons come back.
-            if (data == null)
-            {
-                data = new T[0];
-            }
-
-            Items = data.ToList();
-
-            if (Items != null)
-            {
-                // Ceiling division. For example, 230 items at 100 per page gives 2, and the
-                // remainder of 30 raises it to 3. In lazy mode Items is one page, so a full page
-                // means a following one may exist.
-                TotalPages = Items.Count / ItemsXpage;
-                if (Items.Count % ItemsXpage != 0)
-                {
-                    TotalPages++;
-                }
                 if (IsLazy)
                 {
-                    TotalPages = CurrentPage + (Items.Count == ItemsXpage ? 1 : 0);
+                    // Lazy mode asks the query for one page; otherwise zeros ask for everything,
+                    // and paging happens here through start/stop.
+                    _lastFilter.CurrentPage = CurrentPage;
+                    _lastFilter.ItemsPerPage = ItemsXpage;
                 }
-                TotalItems = Items.Count;
+                else
+                {
+                    _lastFilter.CurrentPage = 0;
+                    _lastFilter.ItemsPerPage = 0;
+                }
+
+                T[] data = _call(_lastFilter);
+
+                // A null result counts as no records, so the list is cleared and the buttons come
+                // back.
+                if (data == null)
+                {
+                    data = new T[0];
+                }
+
+                Items = data.ToList();
+
+                if (Items != null)
+                {
+                    // Ceiling division. For example, 230 items at 100 per page gives 2, and the
+                    // remainder of 30 raises it to 3. In lazy mode Items is one page, so a full
+                    // page means a following one may exist.
+                    TotalPages = Items.Count / ItemsXpage;
+                    if (Items.Count % ItemsXpage != 0)
+                    {
+                        TotalPages++;
+                    }
+                    if (IsLazy)
+                    {
+                        TotalPages = CurrentPage + (Items.Count == ItemsXpage ? 1 : 0);
+                    }
+                    TotalItems = Items.Count;
+                }
+                else
+                {
+                    TotalPages = 0;
+                    TotalItems = 0;
+                }
+
+                Dispatcher.Invoke(() =>
+                {
+                    _selectAll.IsChecked = false;
+                    _lbMain.Items.Clear();
+                });
+
+                // Zero-based slice of the current page. Page 3 at 100 per page gives start 200
+                // and stop 300, capped to TotalItems, such as 230. In lazy mode the returned array
+                // is the page itself, so the slice starts at 0.
+                int start = IsLazy ? 0 : (CurrentPage - 1) * ItemsXpage;
+                int stop = start + ItemsXpage;
+
+                if (stop > TotalItems)
+                {
+                    stop = TotalItems;
+                }
+
+                OnDataChanged?.Invoke(this, new DataRepeaterNavigatorEventArg<T>(Items.ToArray(), start, stop));
             }
-            else
+            catch (Exception ex)
             {
-                TotalPages = 0;
-                TotalItems = 0;
+                // A failing query, or a page move before Update set the filter, is logged, and the
+                // buttons come back below.
+                Logger.Error(ex);
             }
 
-            Dispatcher.Invoke(() =>
-            {
-                _selectAll.IsChecked = false;
-                _lbMain.Items.Clear();
-            });
-
-            // Zero-based slice of the current page. Page 3 at 100 per page gives start 200 and
-            // stop 300, capped to TotalItems, such as 230. In lazy mode the returned array is the
-            // page itself, so the slice starts at 0.
-            int start = IsLazy ? 0 : (CurrentPage - 1) * ItemsXpage;
-            int stop = start + ItemsXpage;
-
-            if (stop > TotalItems)
-            {
-                stop = TotalItems;
-            }
-
-            OnDataChanged?.Invoke(this, new DataRepeaterNavigatorEventArg<T>(Items.ToArray(), start, stop));
             enableButtons(true);
         }
 
@@ -493,8 +505,8 @@ namespace VisualApplicationFramework.Controls.CustomControl
         public event OnLoadedItem OnLoaded;
 
         /// <summary>
-        /// OnLoading fires before the UI is disabled and OnLoaded after re-enabling is queued.
-        /// BeginInvoke does not wait, so OnLoaded can run before the buttons are actually enabled.
+        /// OnLoading fires before the UI is disabled and OnLoaded after it is enabled again. Invoke
+        /// waits, so the page buttons and the size box are off before the query is called.
         /// </summary>
         private void enableButtons(bool enabled)
         {
@@ -503,7 +515,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
                 OnLoading?.Invoke(this, new EventArgs());
             }
 
-            Dispatcher.BeginInvoke(new Action(() =>
+            Dispatcher.Invoke(new Action(() =>
             {
                 if (enabled)
                 {
@@ -519,6 +531,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
                 _btnNext.IsEnabled = enabled;
                 _btnLast.IsEnabled = enabled;
                 _txtBoxSelectPage.IsEnabled = enabled;
+                _cmbItemXPage.IsEnabled = enabled;
             }));
 
             if (enabled)
