@@ -2071,7 +2071,7 @@ namespace VisualApplicationFramework
             {
                 if (sender is MenuItem item)
                 {
-                    Clipboard.SetText(((Label)item.CommandTarget).Content.ToString());
+                    Clipboard.SetText(((Label)item.CommandTarget).Content?.ToString() ?? string.Empty);
                 }
             };
             copyMenuItem.CommandTarget = value;
@@ -2292,15 +2292,17 @@ namespace VisualApplicationFramework
                 stackPanel.Margin = new Thickness(0);
                 AddChild(stackPanel, mainObject);
             }
-            // For the multiline style, Enter appends a line break at the end of the text, not at
-            // the caret, and the key is swallowed so it does not reach the default button.
+            // For the multiline style, Enter puts a line break in place of the selection, with the
+            // caret after it, and the key is swallowed so it does not reach the default button.
             if (style == TextBoxDictionary.TextBoxMultiLine)
             {
                 textbox.PreviewKeyDown += (sender, e) =>
                 {
                     if (e.Key == Key.Return)
                     {
-                        textbox.Text += Environment.NewLine;
+                        int caret = textbox.SelectionStart;
+                        textbox.SelectedText = Environment.NewLine;
+                        textbox.CaretIndex = caret + Environment.NewLine.Length;
                         e.Handled = true;
                     }
                 };

@@ -313,9 +313,9 @@ namespace VisualApplicationFramework
                 {
                     throw new InvalidCredentialException($"No current user ? !");
                 }
-                // The LIKE match is on process name only, so any process whose name contains the
-                // current process's name counts.
-                using var mo = new ManagementObjectSearcher(string.Format($"Select * from Win32_Process where Name like '%{currentProcess.ProcessName}%'"));
+                // The match is on the executable's name only, so only processes of the same program
+                // as the current one count.
+                using var mo = new ManagementObjectSearcher(string.Format($"Select * from Win32_Process where Name = '{currentProcess.ProcessName}.exe'"));
                 using var moCollection = mo.Get();
 
                 if (moCollection.Count > 0)
@@ -325,9 +325,13 @@ namespace VisualApplicationFramework
                         _ = Process.GetProcessById(Convert.ToInt32(managementObject["ProcessId"]));
                         object[] argList = new object[2];
                         // GetOwner fills the array with user name at index 0 and domain at index
-                        // 1.
-                        managementObject.InvokeMethod("GetOwner", argList);
+                        // 1; a process whose owner it can't read (a non-zero result) is skipped.
+                        uint ownerResult = Convert.ToUInt32(managementObject.InvokeMethod("GetOwner", argList));
                         managementObject.Dispose();
+                        if (ownerResult != 0)
+                        {
+                            continue;
+                        }
 
                         string _username = (string)argList[0];
                         // The key is "domain/user"; processes run by different users never

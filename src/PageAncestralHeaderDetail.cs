@@ -122,7 +122,7 @@ namespace VisualApplicationFramework {
       private bool canRemoveFromServerSlave(ServerSlaveModel[] itemsToLeft,Models models) {
          try {
             if (models as SellPromoModel is SellPromoModel sellPromoModel) return !sellPromoModel.Confirmed;
-            else if (itemsToLeft.Where(w => w.LastUpdate>models.UpdateDate).Any()) return false;
+            else if (models.UpdateDate.Ticks>0 && itemsToLeft.Where(w => w.LastUpdate>models.UpdateDate).Any()) return false;
             else return true;
          } catch (Exception ex) {
             Logger.Error(ex,1000,nameof(canRemoveFromServerSlave));
