@@ -521,15 +521,15 @@ namespace VisualApplicationFramework
             var label = AddLabel(panel, fieldKey, labelDictionary);
             var slider = AddSlider(panel, sliderStyle);
 
-            var panel3 = AddStackPanel(panel, StackPanelDictionary.StackPanelHorizontalList);
-            panel3.HorizontalAlignment = HorizontalAlignment.Stretch;
+            var statePanel = AddStackPanel(panel, StackPanelDictionary.StackPanelHorizontalList);
+            statePanel.HorizontalAlignment = HorizontalAlignment.Stretch;
             var messageDictionary = MessageDictonaryManager.Instance();
-            var controlLabel = AddLabel(panel3, messageDictionary.GetNameFromEnumValue("State", "Inactive"), LabelDictionary.LabelSliderThreeState);
-            controlLabel.HorizontalContentAlignment = HorizontalAlignment.Left;
-            var controlLabel1 = AddLabel(panel3, messageDictionary.GetNameFromEnumValue("State", "OnError"), LabelDictionary.LabelSliderThreeState);
-            controlLabel1.HorizontalContentAlignment = HorizontalAlignment.Center;
-            var controlLabel2 = AddLabel(panel3, messageDictionary.GetNameFromEnumValue("State", "Active"), LabelDictionary.LabelSliderThreeState);
-            controlLabel2.HorizontalContentAlignment = HorizontalAlignment.Right;
+            var inactiveLabel = AddLabel(statePanel, messageDictionary.GetNameFromEnumValue("State", "Inactive"), LabelDictionary.LabelSliderThreeState);
+            inactiveLabel.HorizontalContentAlignment = HorizontalAlignment.Left;
+            var onErrorLabel = AddLabel(statePanel, messageDictionary.GetNameFromEnumValue("State", "OnError"), LabelDictionary.LabelSliderThreeState);
+            onErrorLabel.HorizontalContentAlignment = HorizontalAlignment.Center;
+            var activeLabel = AddLabel(statePanel, messageDictionary.GetNameFromEnumValue("State", "Active"), LabelDictionary.LabelSliderThreeState);
+            activeLabel.HorizontalContentAlignment = HorizontalAlignment.Right;
 
             controlSlider.Label = label;
             controlSlider.Slider = slider;
