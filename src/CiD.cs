@@ -1744,7 +1744,7 @@ namespace VisualApplicationFramework
             var dataGrid = AddDataGridBase(_mainObject, 2);
             dataGrid.Style = GetStyle(style.ToString());
             dataGrid.KeyUp += DataGrid_KeyUp;
-            dataGrid.PreviewKeyDown += dtgLine_PreviewKeyDown;
+            dataGrid.PreviewKeyDown += DataGrid_PreviewKeyDown;
             return dataGrid;
         }
 
@@ -1771,7 +1771,7 @@ namespace VisualApplicationFramework
         /// skipping read-only columns. Columns with Order 0 or less, columns that do not implement
         /// IDataGridColumnName and the case of no current cell are left to the default Tab handling.
         /// </summary>
-        private static void dtgLine_PreviewKeyDown(object sender, KeyEventArgs e)
+        private static void DataGrid_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (sender is DataGrid dataGrid)
             {
@@ -1779,9 +1779,9 @@ namespace VisualApplicationFramework
                 {
                     if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
                     {
-                        var combinedcurrCell = dataGrid.CurrentCell;
+                        var currentCell = dataGrid.CurrentCell;
                         // rende il precedente in ordine
-                        var order = (combinedcurrCell.Column as IDataGridColumnName)?.Order ?? 0;
+                        var order = (currentCell.Column as IDataGridColumnName)?.Order ?? 0;
                         if (order > 0)
                         {
                             // The search keeps the largest Order below the current one. Because
@@ -1789,7 +1789,7 @@ namespace VisualApplicationFramework
                             // target. Example: orders 1,3,5 with current 5 and column 3 read-only
                             // gives column 1.
                             int minIndex = 0;
-                            DataGridColumn dataGridNotify = null;
+                            DataGridColumn targetColumn = null;
                             foreach (var column in dataGrid.Columns)
                             {
                                 if (column is IDataGridColumnName dataGridColumnName)
@@ -1799,33 +1799,33 @@ namespace VisualApplicationFramework
                                         && !dataGridColumnName.IsReadOnly)
                                     {
                                         minIndex = dataGridColumnName.Order;
-                                        dataGridNotify = column;
+                                        targetColumn = column;
                                     }
                                 }
                             }
 
                             // When there is no earlier editable column the key is not handled, so
                             // the default Shift+Tab leaves the row or grid.
-                            if (dataGridNotify is null)
+                            if (targetColumn is null)
                             {
                                 return;
                             }
 
-                            dataGrid.CurrentCell = new DataGridCellInfo(combinedcurrCell.Item, dataGridNotify);
+                            dataGrid.CurrentCell = new DataGridCellInfo(currentCell.Item, targetColumn);
                             e.Handled = true;
                         }
                     }
                     else
                     {
-                        var combinedcurrCell = dataGrid.CurrentCell;
+                        var currentCell = dataGrid.CurrentCell;
                         // rende il successivo in ordine
-                        var order = (combinedcurrCell.Column as IDataGridColumnName)?.Order ?? 0;
+                        var order = (currentCell.Column as IDataGridColumnName)?.Order ?? 0;
                         if (order > 0)
                         {
                             // This picks the smallest Order above the current one. Example: orders
                             // 2,4,7 with current 2 and 4 read-only gives 7.
                             int maxIndex = int.MaxValue;
-                            DataGridColumn dataGridNotify = null;
+                            DataGridColumn targetColumn = null;
                             foreach (var column in dataGrid.Columns)
                             {
                                 if (column is IDataGridColumnName dataGridColumnName)
@@ -1835,14 +1835,14 @@ namespace VisualApplicationFramework
                                         && !dataGridColumnName.IsReadOnly)
                                     {
                                         maxIndex = dataGridColumnName.Order;
-                                        dataGridNotify = column;
+                                        targetColumn = column;
                                     }
                                 }
                             }
 
-                            if (dataGridNotify is not null)
+                            if (targetColumn is not null)
                             {
-                                dataGrid.CurrentCell = new DataGridCellInfo(combinedcurrCell.Item, dataGridNotify);
+                                dataGrid.CurrentCell = new DataGridCellInfo(currentCell.Item, targetColumn);
                             }
 
                             // Tab is swallowed even when no later column exists, so focus stays on
