@@ -260,8 +260,7 @@ namespace VisualApplicationFramework
             colorPicker.Style = GetStyle(style.ToString());
             if (colorString != "")
             {
-                var color = (Color)ColorConverter.ConvertFromString(colorString);
-                colorPicker.SelectedColor = color;
+                colorPicker.SelectedColor = (Color)ColorConverter.ConvertFromString(colorString);
             }
             stackPanel.Children.Add(label);
             stackPanel.Children.Add(colorPicker);
@@ -285,8 +284,7 @@ namespace VisualApplicationFramework
             colorPicker.Style = GetStyle(style.ToString());
             if (colorString != "")
             {
-                var color = (Color)ColorConverter.ConvertFromString(colorString);
-                colorPicker.SelectedColor = color;
+                colorPicker.SelectedColor = (Color)ColorConverter.ConvertFromString(colorString);
             }
             stackPanel.Children.Add(labelId);
             stackPanel.Children.Add(labelList);
@@ -1272,8 +1270,7 @@ namespace VisualApplicationFramework
             // A VirtualizingStackPanel as items panel keeps long lists cheap, because only visible
             // items get containers.
             comboBox.ItemsPanel = new ItemsPanelTemplate();
-            var frameworkElementFactory = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
-            comboBox.ItemsPanel.VisualTree = frameworkElementFactory;
+            comboBox.ItemsPanel.VisualTree = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
             comboBox.DropDownClosed += ComboBox_DropDownClosed;
             // Clearing the text clears the selection too. Without this the combo keeps the last
             // selected value while showing an empty box.
@@ -1317,8 +1314,7 @@ namespace VisualApplicationFramework
             comboBox.Style = GetStyle(styleCmb.ToString());
             comboBox.FontSize = label.FontSize;
             comboBox.ItemsPanel = new ItemsPanelTemplate();
-            var frameworkElementFactory = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
-            comboBox.ItemsPanel.VisualTree = frameworkElementFactory;
+            comboBox.ItemsPanel.VisualTree = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
             stackPanel.Children.Add(label);
             stackPanel.Children.Add(comboBox);
             AddChild(stackPanel, mainObject);
@@ -1969,8 +1965,7 @@ namespace VisualApplicationFramework
             string _keyColumn
             )
         {
-            DataGridTemplateColumn dataGridTemplateColumn = null;
-            dataGridTemplateColumn = new DataGridTemplateColumn();
+            DataGridTemplateColumn dataGridTemplateColumn = new DataGridTemplateColumn();
             var dataTemplate = new DataTemplate();
 
             var btnFactory = new FrameworkElementFactory(typeof(Button));
@@ -2719,9 +2714,8 @@ namespace VisualApplicationFramework
             // Walks up the visual tree starting from the parent, so the element itself is never
             // returned, for at most 1000 levels. Past that limit the current ancestor is cast with
             // "as", giving null if it is not a T.
-            var parent = (DependencyObject)currentItem;
             var level = 0;
-            parent = VisualTreeHelper.GetParent(parent);
+            var parent = VisualTreeHelper.GetParent(currentItem);
 
             while (!(parent is T) && level < 1000)
             {
