@@ -1393,8 +1393,7 @@ namespace VisualApplicationFramework
             {
                 List<KeyValue> items = new List<KeyValue>();
                 MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-                Array entries = Enum.GetValues(enumerator);
-                foreach (int entry in entries)
+                foreach (int entry in Enum.GetValues(enumerator))
                 {
                     items.Add(new KeyValue()
                     {
@@ -1448,8 +1447,7 @@ namespace VisualApplicationFramework
         public static T[] ListEnum<T>(Type enumerator) where T : struct, IConvertible
         {
             List<T> items = new List<T>();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 items.Add(entry.ToEnum<T>());
             }
@@ -1469,8 +1467,7 @@ namespace VisualApplicationFramework
                 combobox.DisplayMemberPath = "Display";
                 combobox.SelectedValuePath = "Value";
                 MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-                Array entries = Enum.GetValues(enumerator);
-                foreach (int entry in entries)
+                foreach (int entry in Enum.GetValues(enumerator))
                 {
                     if (avoidNoneValue && entry == 0)
                     {
@@ -1493,8 +1490,7 @@ namespace VisualApplicationFramework
             combobox.DisplayMemberPath = "Display";
             combobox.SelectedValuePath = "Value";
             MessageDictonaryManager messageDictionary1 = MessageDictonaryManager.Instance();
-            Array entries1 = Enum.GetValues(enumerator);
-            foreach (int entry in entries1)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 items1.Add(new KeyValue()
                 {
@@ -1511,8 +1507,7 @@ namespace VisualApplicationFramework
             combobox.DisplayMemberPath = "Display";
             combobox.SelectedValuePath = "Value";
             MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 if (arrayInt.Contains(entry))
                 {
@@ -1532,8 +1527,7 @@ namespace VisualApplicationFramework
             combobox.DisplayMemberPath = "Display";
             combobox.SelectedValuePath = "Value";
             MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 if (!exclude.Contains(entry))
                 {
@@ -1553,8 +1547,7 @@ namespace VisualApplicationFramework
             combobox.DisplayMemberPath = "Display";
             combobox.SelectedValuePath = "Value";
             MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 if (!exclude.Contains(entry))
                 {
@@ -1633,8 +1626,7 @@ namespace VisualApplicationFramework
             // Cast<int> unboxes each Enum as int, so it throws for enums whose underlying type is
             // not int.
             var excludeArray = exclude.Cast<int>().ToArray();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 if (!excludeArray.Contains(entry))
                 {
