@@ -260,8 +260,7 @@ namespace VisualApplicationFramework
             colorPicker.Style = GetStyle(style.ToString());
             if (colorString != "")
             {
-                var color = (Color)ColorConverter.ConvertFromString(colorString);
-                colorPicker.SelectedColor = color;
+                colorPicker.SelectedColor = (Color)ColorConverter.ConvertFromString(colorString);
             }
             stackPanel.Children.Add(label);
             stackPanel.Children.Add(colorPicker);
@@ -285,8 +284,7 @@ namespace VisualApplicationFramework
             colorPicker.Style = GetStyle(style.ToString());
             if (colorString != "")
             {
-                var color = (Color)ColorConverter.ConvertFromString(colorString);
-                colorPicker.SelectedColor = color;
+                colorPicker.SelectedColor = (Color)ColorConverter.ConvertFromString(colorString);
             }
             stackPanel.Children.Add(labelId);
             stackPanel.Children.Add(labelList);
@@ -521,15 +519,15 @@ namespace VisualApplicationFramework
             var label = AddLabel(panel, fieldKey, labelDictionary);
             var slider = AddSlider(panel, sliderStyle);
 
-            var panel3 = AddStackPanel(panel, StackPanelDictionary.StackPanelHorizontalList);
-            panel3.HorizontalAlignment = HorizontalAlignment.Stretch;
+            var statePanel = AddStackPanel(panel, StackPanelDictionary.StackPanelHorizontalList);
+            statePanel.HorizontalAlignment = HorizontalAlignment.Stretch;
             var messageDictionary = MessageDictonaryManager.Instance();
-            var controlLabel = AddLabel(panel3, messageDictionary.GetNameFromEnumValue("State", "Inactive"), LabelDictionary.LabelSliderThreeState);
-            controlLabel.HorizontalContentAlignment = HorizontalAlignment.Left;
-            var controlLabel1 = AddLabel(panel3, messageDictionary.GetNameFromEnumValue("State", "OnError"), LabelDictionary.LabelSliderThreeState);
-            controlLabel1.HorizontalContentAlignment = HorizontalAlignment.Center;
-            var controlLabel2 = AddLabel(panel3, messageDictionary.GetNameFromEnumValue("State", "Active"), LabelDictionary.LabelSliderThreeState);
-            controlLabel2.HorizontalContentAlignment = HorizontalAlignment.Right;
+            var inactiveLabel = AddLabel(statePanel, messageDictionary.GetNameFromEnumValue("State", "Inactive"), LabelDictionary.LabelSliderThreeState);
+            inactiveLabel.HorizontalContentAlignment = HorizontalAlignment.Left;
+            var onErrorLabel = AddLabel(statePanel, messageDictionary.GetNameFromEnumValue("State", "OnError"), LabelDictionary.LabelSliderThreeState);
+            onErrorLabel.HorizontalContentAlignment = HorizontalAlignment.Center;
+            var activeLabel = AddLabel(statePanel, messageDictionary.GetNameFromEnumValue("State", "Active"), LabelDictionary.LabelSliderThreeState);
+            activeLabel.HorizontalContentAlignment = HorizontalAlignment.Right;
 
             controlSlider.Label = label;
             controlSlider.Slider = slider;
@@ -1272,8 +1270,7 @@ namespace VisualApplicationFramework
             // A VirtualizingStackPanel as items panel keeps long lists cheap, because only visible
             // items get containers.
             comboBox.ItemsPanel = new ItemsPanelTemplate();
-            var frameworkElementFactory = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
-            comboBox.ItemsPanel.VisualTree = frameworkElementFactory;
+            comboBox.ItemsPanel.VisualTree = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
             comboBox.DropDownClosed += ComboBox_DropDownClosed;
             // Clearing the text clears the selection too. Without this the combo keeps the last
             // selected value while showing an empty box.
@@ -1317,8 +1314,7 @@ namespace VisualApplicationFramework
             comboBox.Style = GetStyle(styleCmb.ToString());
             comboBox.FontSize = label.FontSize;
             comboBox.ItemsPanel = new ItemsPanelTemplate();
-            var frameworkElementFactory = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
-            comboBox.ItemsPanel.VisualTree = frameworkElementFactory;
+            comboBox.ItemsPanel.VisualTree = new FrameworkElementFactory(typeof(VirtualizingStackPanel));
             stackPanel.Children.Add(label);
             stackPanel.Children.Add(comboBox);
             AddChild(stackPanel, mainObject);
@@ -1397,8 +1393,7 @@ namespace VisualApplicationFramework
             {
                 List<KeyValue> items = new List<KeyValue>();
                 MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-                Array entries = Enum.GetValues(enumerator);
-                foreach (int entry in entries)
+                foreach (int entry in Enum.GetValues(enumerator))
                 {
                     items.Add(new KeyValue()
                     {
@@ -1452,8 +1447,7 @@ namespace VisualApplicationFramework
         public static T[] ListEnum<T>(Type enumerator) where T : struct, IConvertible
         {
             List<T> items = new List<T>();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 items.Add(entry.ToEnum<T>());
             }
@@ -1473,8 +1467,7 @@ namespace VisualApplicationFramework
                 combobox.DisplayMemberPath = "Display";
                 combobox.SelectedValuePath = "Value";
                 MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-                Array entries = Enum.GetValues(enumerator);
-                foreach (int entry in entries)
+                foreach (int entry in Enum.GetValues(enumerator))
                 {
                     if (avoidNoneValue && entry == 0)
                     {
@@ -1497,8 +1490,7 @@ namespace VisualApplicationFramework
             combobox.DisplayMemberPath = "Display";
             combobox.SelectedValuePath = "Value";
             MessageDictonaryManager messageDictionary1 = MessageDictonaryManager.Instance();
-            Array entries1 = Enum.GetValues(enumerator);
-            foreach (int entry in entries1)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 items1.Add(new KeyValue()
                 {
@@ -1515,8 +1507,7 @@ namespace VisualApplicationFramework
             combobox.DisplayMemberPath = "Display";
             combobox.SelectedValuePath = "Value";
             MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 if (arrayInt.Contains(entry))
                 {
@@ -1536,8 +1527,7 @@ namespace VisualApplicationFramework
             combobox.DisplayMemberPath = "Display";
             combobox.SelectedValuePath = "Value";
             MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 if (!exclude.Contains(entry))
                 {
@@ -1557,8 +1547,7 @@ namespace VisualApplicationFramework
             combobox.DisplayMemberPath = "Display";
             combobox.SelectedValuePath = "Value";
             MessageDictonaryManager messageDictionary = MessageDictonaryManager.Instance();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 if (!exclude.Contains(entry))
                 {
@@ -1637,8 +1626,7 @@ namespace VisualApplicationFramework
             // Cast<int> unboxes each Enum as int, so it throws for enums whose underlying type is
             // not int.
             var excludeArray = exclude.Cast<int>().ToArray();
-            Array entries = Enum.GetValues(enumerator);
-            foreach (int entry in entries)
+            foreach (int entry in Enum.GetValues(enumerator))
             {
                 if (!excludeArray.Contains(entry))
                 {
@@ -1744,7 +1732,7 @@ namespace VisualApplicationFramework
             var dataGrid = AddDataGridBase(_mainObject, 2);
             dataGrid.Style = GetStyle(style.ToString());
             dataGrid.KeyUp += DataGrid_KeyUp;
-            dataGrid.PreviewKeyDown += dtgLine_PreviewKeyDown;
+            dataGrid.PreviewKeyDown += DataGrid_PreviewKeyDown;
             return dataGrid;
         }
 
@@ -1771,7 +1759,7 @@ namespace VisualApplicationFramework
         /// skipping read-only columns. Columns with Order 0 or less, columns that do not implement
         /// IDataGridColumnName and the case of no current cell are left to the default Tab handling.
         /// </summary>
-        private static void dtgLine_PreviewKeyDown(object sender, KeyEventArgs e)
+        private static void DataGrid_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (sender is DataGrid dataGrid)
             {
@@ -1779,9 +1767,9 @@ namespace VisualApplicationFramework
                 {
                     if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
                     {
-                        var combinedcurrCell = dataGrid.CurrentCell;
+                        var currentCell = dataGrid.CurrentCell;
                         // rende il precedente in ordine
-                        var order = (combinedcurrCell.Column as IDataGridColumnName)?.Order ?? 0;
+                        var order = (currentCell.Column as IDataGridColumnName)?.Order ?? 0;
                         if (order > 0)
                         {
                             // The search keeps the largest Order below the current one. Because
@@ -1789,7 +1777,7 @@ namespace VisualApplicationFramework
                             // target. Example: orders 1,3,5 with current 5 and column 3 read-only
                             // gives column 1.
                             int minIndex = 0;
-                            DataGridColumn dataGridNotify = null;
+                            DataGridColumn targetColumn = null;
                             foreach (var column in dataGrid.Columns)
                             {
                                 if (column is IDataGridColumnName dataGridColumnName)
@@ -1799,33 +1787,33 @@ namespace VisualApplicationFramework
                                         && !dataGridColumnName.IsReadOnly)
                                     {
                                         minIndex = dataGridColumnName.Order;
-                                        dataGridNotify = column;
+                                        targetColumn = column;
                                     }
                                 }
                             }
 
                             // When there is no earlier editable column the key is not handled, so
                             // the default Shift+Tab leaves the row or grid.
-                            if (dataGridNotify is null)
+                            if (targetColumn is null)
                             {
                                 return;
                             }
 
-                            dataGrid.CurrentCell = new DataGridCellInfo(combinedcurrCell.Item, dataGridNotify);
+                            dataGrid.CurrentCell = new DataGridCellInfo(currentCell.Item, targetColumn);
                             e.Handled = true;
                         }
                     }
                     else
                     {
-                        var combinedcurrCell = dataGrid.CurrentCell;
+                        var currentCell = dataGrid.CurrentCell;
                         // rende il successivo in ordine
-                        var order = (combinedcurrCell.Column as IDataGridColumnName)?.Order ?? 0;
+                        var order = (currentCell.Column as IDataGridColumnName)?.Order ?? 0;
                         if (order > 0)
                         {
                             // This picks the smallest Order above the current one. Example: orders
                             // 2,4,7 with current 2 and 4 read-only gives 7.
                             int maxIndex = int.MaxValue;
-                            DataGridColumn dataGridNotify = null;
+                            DataGridColumn targetColumn = null;
                             foreach (var column in dataGrid.Columns)
                             {
                                 if (column is IDataGridColumnName dataGridColumnName)
@@ -1835,14 +1823,14 @@ namespace VisualApplicationFramework
                                         && !dataGridColumnName.IsReadOnly)
                                     {
                                         maxIndex = dataGridColumnName.Order;
-                                        dataGridNotify = column;
+                                        targetColumn = column;
                                     }
                                 }
                             }
 
-                            if (dataGridNotify is not null)
+                            if (targetColumn is not null)
                             {
-                                dataGrid.CurrentCell = new DataGridCellInfo(combinedcurrCell.Item, dataGridNotify);
+                                dataGrid.CurrentCell = new DataGridCellInfo(currentCell.Item, targetColumn);
                             }
 
                             // Tab is swallowed even when no later column exists, so focus stays on
@@ -1969,8 +1957,7 @@ namespace VisualApplicationFramework
             string _keyColumn
             )
         {
-            DataGridTemplateColumn dataGridTemplateColumn = null;
-            dataGridTemplateColumn = new DataGridTemplateColumn();
+            DataGridTemplateColumn dataGridTemplateColumn = new DataGridTemplateColumn();
             var dataTemplate = new DataTemplate();
 
             var btnFactory = new FrameworkElementFactory(typeof(Button));
@@ -2719,9 +2706,8 @@ namespace VisualApplicationFramework
             // Walks up the visual tree starting from the parent, so the element itself is never
             // returned, for at most 1000 levels. Past that limit the current ancestor is cast with
             // "as", giving null if it is not a T.
-            var parent = (DependencyObject)currentItem;
             var level = 0;
-            parent = VisualTreeHelper.GetParent(parent);
+            var parent = VisualTreeHelper.GetParent(currentItem);
 
             while (!(parent is T) && level < 1000)
             {
