@@ -31,7 +31,7 @@ namespace VisualApplicationFramework
 
         private DateTime lastClick = DateTime.Now;
 
-        private int _c;
+        private int _dragMoveCount;
 
         protected void SettingWindows(Window windows, string keyTitle, string style = "WindowsBase")
         {
@@ -69,7 +69,6 @@ namespace VisualApplicationFramework
 
         protected void TitleBlock_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            PageAncestral home = GlobalProperty.Instance().Home;
             if (sender is TabControl && e.ClickCount == 2)
             {
                 OnResizeWindows(sender, e);
@@ -126,7 +125,7 @@ namespace VisualApplicationFramework
 
         public PageAncestral(string namePage)
         {
-            AfterCreateInstance += PageAncestralNavigator_AfterCreateInstance;
+            AfterCreateInstance += PageAncestral_AfterCreateInstance;
 
             TitleBlock = new DockPanel();
             TopBlock = new DockPanel();
@@ -501,22 +500,22 @@ namespace VisualApplicationFramework
 
                 if (ShellRegistry.IsOnTabHeader(e.OriginalSource))
                 {
-                    _c = 0; return;
+                    _dragMoveCount = 0; return;
                 }
                 if (e.LeftButton != MouseButtonState.Pressed)
                 {
-                    _c = 0;
+                    _dragMoveCount = 0;
                 }
                 else
                 {
-                    _c++;
+                    _dragMoveCount++;
                 }
 
-                if (_c > 10)
+                if (_dragMoveCount > 10)
                 {
                     if (System.Windows.Input.Mouse.Captured != null)
                     {
-                        _c = 0;
+                        _dragMoveCount = 0;
                         return;
                     }
 
@@ -548,8 +547,7 @@ namespace VisualApplicationFramework
             if (window.WindowState == WindowState.Maximized)
             {
                 window.WindowState = WindowState.Normal;
-                if (WinResizeButton.Content is Image image &&
- image != null)
+                if (WinResizeButton.Content is Image image)
                 {
                     image.Source = CiD.GetImageResource(LocalResources.Resources.WinMaximize_Img);
                 }
@@ -558,8 +556,7 @@ namespace VisualApplicationFramework
             {
                 window.WindowState = WindowState.Maximized;
 
-                if (WinResizeButton.Content is Image image &&
-image != null)
+                if (WinResizeButton.Content is Image image)
                 {
                     image.Source = CiD.GetImageResource(LocalResources.Resources.WinResize_Img);
                 }
@@ -587,9 +584,7 @@ image != null)
         {
             if (ConfigurationSetup.Instance().TabVisualization && !(this is PageWizard) && !(this is PageAncestralHeaderDetail) && this is HomeAncestral)
             {
-                var block = this as PageAncestral;
-
-                if (block is HomeAncestral shell)
+                if (this is HomeAncestral shell)
                 {
                     if (ReferenceEquals(shell, GlobalProperty.Instance().Home))
                     {
@@ -719,7 +714,7 @@ ev1.Source is TabControl))
         /// a background task, so it runs after the current UI work finishes. The arrow cursor comes
         /// back even if AfterLoad throws.
         /// </summary>
-        private void PageAncestralNavigator_AfterCreateInstance(object sender, EventArgs e)
+        private void PageAncestral_AfterCreateInstance(object sender, EventArgs e)
         {
             this.Dispatcher.Invoke(() =>
             {
@@ -867,21 +862,21 @@ ev1.Source is TabControl))
         {
             stopAutosave();
 
-            if (sender is PageWizard page)
+            if (sender is PageWizard)
             {
                 return;
             }
 
-            if (sender is PopUpAncestral pop)
+            if (sender is PopUpAncestral)
             {
                 return;
             }
-            if (sender is DiscoveryAncestral discovery)
+            if (sender is DiscoveryAncestral)
             {
                 return;
             }
 
-            if (sender is Progress_Bar.PopUpProgressBar progressBarPopUp)
+            if (sender is Progress_Bar.PopUpProgressBar)
             {
                 return;
             }
