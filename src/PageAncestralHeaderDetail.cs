@@ -70,12 +70,10 @@ namespace VisualApplicationFramework {
       }
       //========================================================================
       protected ListViewItemExtended<ServerSlaveModel> ConstrLine(ServerSlaveModel serverSlaveModel) {
-         var listViewItemExtended=new ListViewItemExtended<ServerSlaveModel>(
+         return new ListViewItemExtended<ServerSlaveModel>(
             null,serverSlaveModel,ListViewItemDictionary.ListViewItemDefault) {
                Content=CiD.AddLabel(null,serverSlaveModel.Name,LabelDictionary.LabelDoubleListItem)
             };
-
-         return listViewItemExtended;
       }
       //========================================================================
       protected void DrawingTabServerMap(ServerSlaveModel[] serverSlaves,Models models,bool allIncludeOnNew=true) {
@@ -121,7 +119,7 @@ namespace VisualApplicationFramework {
       //========================================================================
       private bool canRemoveFromServerSlave(ServerSlaveModel[] itemsToLeft,Models models) {
          try {
-            if (models as SellPromoModel is SellPromoModel sellPromoModel) return !sellPromoModel.Confirmed;
+            if (models is SellPromoModel sellPromoModel) return !sellPromoModel.Confirmed;
             else if (models.UpdateDate.Ticks>0 && itemsToLeft.Where(w => w.LastUpdate>models.UpdateDate).Any()) return false;
             else return true;
          } catch (Exception ex) {
