@@ -111,9 +111,9 @@ namespace VisualApplicationFramework
         protected override void AfterLoad(object sender, EventArgs e)
         {
             base.AfterLoad(sender, e);
-            (ScrollViewer, Expander) aa = CiD.AddExpanderForFilter(DetailBlock, LocalResources.Resources.Filter);
-            _filterScrollView = aa.Item1;
-            _expFilter = aa.Item2;
+            (ScrollViewer, Expander) filterExpander = CiD.AddExpanderForFilter(DetailBlock, LocalResources.Resources.Filter);
+            _filterScrollView = filterExpander.Item1;
+            _expFilter = filterExpander.Item2;
             _wrapFilter = CiD.AddWrapPanel(_filterScrollView, WrapPanelDictionary.WrapPanelFilter);
             CreateFastTabFilter(_wrapFilter);
             if (WithSummary)
@@ -234,12 +234,12 @@ namespace VisualApplicationFramework
         {
             try
             {
-                var _ = new List<Common.Model.Internal.KeyString>();
-                ExportToExcelHelper.ListDescriptorTrue(_, typeof(T));
-                var leftItems = new List<Common.Model.Internal.KeyString>();
-                // leftItems starts empty and is handed to the DoubleList. After the popup closes,
-                // it is the field list passed to ExportToExcel.
-                var doubleList = new DoubleList<Common.Model.Internal.KeyString>(ConstrLine, _, leftItems, Labels.DoubleListLeft, Labels.DoubleListRight);
+                var availableFields = new List<Common.Model.Internal.KeyString>();
+                ExportToExcelHelper.ListDescriptorTrue(availableFields, typeof(T));
+                var selectedFields = new List<Common.Model.Internal.KeyString>();
+                // selectedFields starts empty and is handed to the DoubleList. After the popup
+                // closes, it is the field list passed to ExportToExcel.
+                var doubleList = new DoubleList<Common.Model.Internal.KeyString>(ConstrLine, availableFields, selectedFields, Labels.DoubleListLeft, Labels.DoubleListRight);
                 PopUp popUp = new PopUp(TypePopUp.Input, Labels.SelectField, this, TextBlockDictionary.TextBlockTitlePopUp,
                             LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase)
                 {
@@ -252,7 +252,7 @@ namespace VisualApplicationFramework
                     return;
                 }
                 var all = _virtualNavigator.GetSelectedRow().Cast<T>().ToList();
-                if (ExportToExcelHelper.ExportToExcel(leftItems, Title, all))
+                if (ExportToExcelHelper.ExportToExcel(selectedFields, Title, all))
                 {
                     new PopUp(TypePopUp.Info, Labels.ExportCompleted, this, TextBlockDictionary.TextBlockTitlePopUp,
                             LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase).ShowEx();
@@ -325,11 +325,11 @@ namespace VisualApplicationFramework
                             // Labels are skipped. The first Control found directly in the panel,
                             // or one level inside a child Panel, gets focus, and the return ends
                             // the whole search.
-                            foreach (var filed in _wrapFilter.Children)
+                            foreach (var field in _wrapFilter.Children)
                             {
-                                if (!(filed is Label))
+                                if (!(field is Label))
                                 {
-                                    Control control = filed as Control;
+                                    Control control = field as Control;
                                     if (control != null)
                                     {
                                         // Keyboard.Focus does nothing on an element that is not
@@ -338,14 +338,14 @@ namespace VisualApplicationFramework
                                         Keyboard.Focus(control);
                                         return;
                                     }
-                                    Panel panel = filed as Panel;
+                                    Panel panel = field as Panel;
                                     if (panel != null)
                                     {
-                                        foreach (var panelFiled in panel.Children)
+                                        foreach (var panelField in panel.Children)
                                         {
-                                            if (!(panelFiled is Label))
+                                            if (!(panelField is Label))
                                             {
-                                                Control panelControl = panelFiled as Control;
+                                                Control panelControl = panelField as Control;
                                                 if (panelControl != null)
                                                 {
                                                     panelControl.Focusable = true;
