@@ -226,21 +226,19 @@ namespace VisualApplicationFramework
 
         public bool ShowEx()
         {
-            var scalar = false;
             var result = ShowDialog();
             // A dialog closed without a result (null) counts as false.
-            scalar = result.HasValue ?result.Value : false;
-            return scalar;
+            return result.HasValue ?result.Value : false;
         }
 
         protected void SelectorHandler(bool isChecked, object model)
         {
             // The call is bound at run time. The object must expose SelectorHandler(bool, object)
             // or a RuntimeBinderException is thrown, and a null object skips the call.
-            object _dataTable = GetVirtualNavigator();
-            if (_dataTable != null)
+            object virtualNavigator = GetVirtualNavigator();
+            if (virtualNavigator != null)
             {
-                ((dynamic)_dataTable).SelectorHandler(isChecked, model);
+                ((dynamic)virtualNavigator).SelectorHandler(isChecked, model);
             }
         }
 
