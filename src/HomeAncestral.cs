@@ -10,7 +10,6 @@ using System.Security.Principal;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using System.Windows.Shell;
 using System.Windows.Threading;
 using Slider = System.Windows.Controls.Slider;
@@ -85,7 +84,7 @@ namespace VisualApplicationFramework
             button.Style = GetStyle(style);
             var img = new Image
             {
-                Source = (ImageSource)GetImageResource(bitMap)
+                Source = GetImageResource(bitMap)
             };
             button.Content = img;
             WinBarStackPanel.Children.Add(button);
@@ -154,7 +153,7 @@ namespace VisualApplicationFramework
 
                 var imgTitle = CiD.AddStackPanel(null, StackPanelDictionary.StackPanelForTabPage);
                 AddImage(imgTitle, _bitMap, ImageDictionary.ImageForTabPage);
-                CiD.AddLabel((StackPanel)imgTitle, _keyTitle, LabelDictionary.LabelForTabPage);
+                CiD.AddLabel(imgTitle, _keyTitle, LabelDictionary.LabelForTabPage);
 
                 var page = AddTabItem(TabPage, imgTitle, TabItemDictionary.TabItemPage);
                 page.Name = Name;
@@ -172,7 +171,7 @@ namespace VisualApplicationFramework
             wrap.Style = GetStyle("WrapPanelLogoHome");
 
             imageLogo.Style = GetStyle("ImageLogo");
-            imageLogo.Source = (ImageSource)GetImageResource(_menu);
+            imageLogo.Source = GetImageResource(_menu);
             wrap.Children.Add(imageLogo);
             CiD.AddLabel(wrap, "Menu", LabelDictionary.LabelTitleForm);
 
@@ -220,7 +219,7 @@ namespace VisualApplicationFramework
             box.Style = GetStyle("GroupBoxHome");
 
             _label.Content = fieldKey;
-            _image.Source = (ImageSource)GetImageResource(_bitmap);
+            _image.Source = GetImageResource(_bitmap);
             _stack.Children.Add(_image);
             _stack.Children.Add(_label);
 
@@ -282,18 +281,18 @@ namespace VisualApplicationFramework
         /// <summary>
         /// Walks the whole subtree, clearing IsSelected at each level.
         /// </summary>
-        void deselectTreeItem(TreeViewItem i)
+        void deselectTreeItem(TreeViewItem item)
         {
-            if (i.IsSelected)
+            if (item.IsSelected)
             {
-                i.IsSelected = false;
+                item.IsSelected = false;
             }
-            foreach (TreeViewItem j in i.Items)
+            foreach (TreeViewItem child in item.Items)
             {
-                if (j.IsSelected) { j.IsSelected = false; }
-                if (j.Items.Count > 0)
+                if (child.IsSelected) { child.IsSelected = false; }
+                if (child.Items.Count > 0)
                 {
-                    deselectTreeItem(j);
+                    deselectTreeItem(child);
                 }
 
             }
