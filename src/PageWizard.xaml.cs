@@ -49,15 +49,15 @@ namespace VisualApplicationFramework
             SuperMainWizard(owner, page, keyTitle, iconWindows, isWindows, windowsDictionary);
             _currentStep = page;
             this.Loaded += pageWizard_Loaded;
-            OnAbort += wizardThirdPart_OnAbort;
-            OnContinue += wizardThirdPart_OnContinue;
+            OnAbort += pageWizard_OnAbort;
+            OnContinue += pageWizard_OnContinue;
             _currentStep.OnAbort += _currentStep_OnAbort;
             OnBack += pageWizard_OnBack;
         }
 
         private void _currentStep_OnAbort(object sendere, EventArgs e)
         {
-            wizardThirdPart_OnAbort(sendere, e);
+            pageWizard_OnAbort(sendere, e);
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace VisualApplicationFramework
         /// true when the step is marked last or has no next step, and OnSuccess fires before
         /// closing.
         /// </summary>
-        private void wizardThirdPart_OnContinue(object sender, EventArgs e)
+        private void pageWizard_OnContinue(object sender, EventArgs e)
         {
             Boolean withClose = false;
             if (_currentStep.Validate())
@@ -146,7 +146,7 @@ namespace VisualApplicationFramework
         /// <summary>
         /// OnCancel runs before the window is closed and disposed.
         /// </summary>
-        private void wizardThirdPart_OnAbort(object sender, EventArgs e)
+        private void pageWizard_OnAbort(object sender, EventArgs e)
         {
             OnCancel?.Invoke(sender, e);
             Close();
