@@ -71,16 +71,15 @@ namespace VisualApplicationFramework
         protected virtual void AfterLoad(object sender, EventArgs e) { }
         protected ListViewItemExtended<ServerSlaveModel> ConstrLine(ServerSlaveModel serverSlaveModel)
         {
-            ListViewItemExtended<ServerSlaveModel> Obj = new ListViewItemExtended<ServerSlaveModel>(
-                                                                                          null,
-                                                                                          serverSlaveModel,
-                                                                                          ListViewItemDictionary.ListViewItemDefault)
-                                                                                          {
-                                                                                            Content = CiD.AddLabel(null, 
-                                                                                                                   serverSlaveModel.Name , 
-                                                                                                                   LabelDictionary.LabelDoubleListItem)
-                                                                                          };
-            return Obj;
+            return new ListViewItemExtended<ServerSlaveModel>(
+                                                    null,
+                                                    serverSlaveModel,
+                                                    ListViewItemDictionary.ListViewItemDefault)
+                                                    {
+                                                      Content = CiD.AddLabel(null, 
+                                                                             serverSlaveModel.Name , 
+                                                                             LabelDictionary.LabelDoubleListItem)
+                                                    };
         }
         protected void DrawingTabServerMap(ServerSlaveModel[] serverSlaves, Models models, bool allIncludeOnNew = true)
         {
