@@ -13,11 +13,9 @@ namespace VisualApplicationFramework
 
 		public bool ShowEx()
 		{
-			bool result = false;
-			bool? flag = base.ShowDialog();
+			bool? dialogResult = base.ShowDialog();
 			// A closed dialog with no result counts as false.
-			result = ((!flag.HasValue) ? false : flag.Value);
-			return result;
+			return (!dialogResult.HasValue) ? false : dialogResult.Value;
 		}
 
 		public static bool ShowConfirmDelete(int count = 1)
