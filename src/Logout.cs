@@ -82,10 +82,9 @@ namespace VisualApplicationFramework {
       /// by the first list entry, then by the selected current user.
       /// </summary>
       private void loadBuffer() {
-         List<string> uL=this._userList;
-         this._usernamebox.ItemsSource=uL;
+         this._usernamebox.ItemsSource=this._userList;
          // FirstOrDefault gives null on an empty list; a null _userList throws here.
-         this._usernamebox.Text=uL.FirstOrDefault();
+         this._usernamebox.Text=this._userList.FirstOrDefault();
          this._usernamebox.SelectedItem=Common.GlobalProperties.GlobalProperty.Instance().User;
       }
 
