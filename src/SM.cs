@@ -12,8 +12,7 @@ namespace VisualApplicationFramework
         {
             try
             {
-                BrushConverter converter = new BrushConverter();
-                Brush brush = (Brush)converter.ConvertFrom(hexColor);
+                Brush brush = (Brush)new BrushConverter().ConvertFrom(hexColor);
                 // A frozen brush cannot be changed and can be shared across threads.
                 brush.Freeze(); // per performance
                 return brush;
