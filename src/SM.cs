@@ -25,8 +25,8 @@ namespace VisualApplicationFramework
         }
 
         /// <summary>
-        /// When parsing fails, it returns a new SolidColorBrush whose colour is the default Color
-        /// (all channels zero, fully transparent), not null.
+        /// When parsing fails, it returns a new SolidColorBrush with its default colour,
+        /// Transparent, not null.
         /// </summary>
         public static SolidColorBrush HexToSolidColorBrush(string hexColor)
         {
