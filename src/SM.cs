@@ -12,8 +12,7 @@ namespace VisualApplicationFramework
         {
             try
             {
-                BrushConverter converter = new BrushConverter();
-                Brush brush = (Brush)converter.ConvertFrom(hexColor);
+                Brush brush = (Brush)new BrushConverter().ConvertFrom(hexColor);
                 // A frozen brush cannot be changed and can be shared across threads.
                 brush.Freeze(); // per performance
                 return brush;
@@ -26,8 +25,8 @@ namespace VisualApplicationFramework
         }
 
         /// <summary>
-        /// When parsing fails, it returns a new SolidColorBrush whose colour is the default Color
-        /// (all channels zero, fully transparent), not null.
+        /// When parsing fails, it returns a new SolidColorBrush with its default colour,
+        /// Transparent, not null.
         /// </summary>
         public static SolidColorBrush HexToSolidColorBrush(string hexColor)
         {
