@@ -27,16 +27,15 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             // Only a CellTemplate is set, so the spin control is live in display mode and writes
             // back on every value change.
             FrameworkElementFactory factory = new FrameworkElementFactory(typeof(DoubleUpDown));
-            Binding _upDownBinding = new Binding(bindingPath);
-            _upDownBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            _upDownBinding.Mode = BindingMode.TwoWay;
-            factory.SetValue(DoubleUpDown.ValueProperty, _upDownBinding);
+            Binding upDownBinding = new Binding(bindingPath);
+            upDownBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            upDownBinding.Mode = BindingMode.TwoWay;
+            factory.SetValue(DoubleUpDown.ValueProperty, upDownBinding);
             if (!stringFormat.IsNullOrEmpties())
                 factory.SetValue(DoubleUpDown.FormatStringProperty, stringFormat);
             // Minimum 0 rules out negative values. The value must be a double, because an int
             // literal would not match the property type.
-            double? __min = 0d;
-            factory.SetValue(DoubleUpDown.MinimumProperty, __min);
+            factory.SetValue(DoubleUpDown.MinimumProperty, 0d);
             // The handlers are attached to every cell's control. They raise the column's events
             // with the column, not the control, as sender.
             factory.AddHandler(DoubleUpDown.LostFocusEvent, new RoutedEventHandler(LostFocus));

@@ -62,10 +62,10 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             // Only a CellTemplate is set, so the spin control is live in display mode and writes
             // back on every value change.
             FrameworkElementFactory factory = new FrameworkElementFactory(typeof(IntegerUpDown));
-            Binding _upDownBinding = new Binding(bindingPath);
-            _upDownBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            _upDownBinding.Mode = BindingMode.TwoWay;
-            factory.SetValue(IntegerUpDown.ValueProperty, _upDownBinding);
+            Binding upDownBinding = new Binding(bindingPath);
+            upDownBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            upDownBinding.Mode = BindingMode.TwoWay;
+            factory.SetValue(IntegerUpDown.ValueProperty, upDownBinding);
             // The format is set only when one is given. Otherwise IntegerUpDown keeps its own
             // default format.
             if(!stringFormat.IsNullOrEmpties())
