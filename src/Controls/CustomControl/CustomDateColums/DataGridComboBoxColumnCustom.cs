@@ -190,7 +190,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums {
                 var popup = new PopUp(TypePopUp.Input, Labels.Filter);
                 ComboBox cboFilterType = popup.ControlWrapPanel.AddComboBox(Labels.Type);
                 cboFilterType.AddSourceEnum(typeof(FilterValueListType));
-                cboFilterType.SelectedValue = (int)FilterValueListType.None.ToInt();
+                cboFilterType.SelectedValue = FilterValueListType.None.ToInt();
                 var chkBox = popup.ControlWrapPanel.AddCheckComboBox(Labels.Value);
                 chkBox.AddSourceEnum(_typeEnum);
                 popup.ShowEx();
@@ -266,10 +266,10 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums {
             FrameworkElement ret = base.GenerateElement(cell, dataItem);
             // The display element is cast with as, so an element that is not a ComboBox passes
             // through unchanged.
-            ComboBox __cboBox = ret as ComboBox;
-            if (__cboBox != null)
+            ComboBox cboBox = ret as ComboBox;
+            if (cboBox != null)
             {
-                __cboBox.FontFamily = CiD.GetResource<FontFamily>("MainFont");
+                cboBox.FontFamily = CiD.GetResource<FontFamily>("MainFont");
             }
             return ret;
         }
