@@ -55,7 +55,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
 
             // When a picker gains focus it puts the owning grid into edit mode, so the cell counts
             // as edited while the user is changing the date.
-            factory.AddHandler(UIElement.GotFocusEvent, new RoutedEventHandler(focus)); //metodo per l'evento di gotfocus
+            factory.AddHandler(UIElement.GotFocusEvent, new RoutedEventHandler(GotFocus)); //metodo per l'evento di gotfocus
 
             this.CellTemplate = new DataTemplate() { VisualTree = factory };
 
@@ -70,7 +70,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             OnLostFocus?.Invoke(this, e);
         }
 
-        private void focus(object sender, RoutedEventArgs e)
+        private void GotFocus(object sender, RoutedEventArgs e)
         {
             this.DataGridOwner.BeginEdit();
         }
