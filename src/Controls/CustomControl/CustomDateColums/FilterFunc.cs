@@ -15,9 +15,9 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
     /// <summary>
     /// Either bound may be null, meaning that side is open.
     /// </summary>
-    public delegate Func<object, bool> FilterDateFunction(FilterDateTimeType filterNumericType, DateTime? from, DateTime? to);
+    public delegate Func<object, bool> FilterDateFunction(FilterDateTimeType filterDateTimeType, DateTime? from, DateTime? to);
     public delegate Func<object, bool> FilterBoolFunction(bool boolean);
-    public delegate Func<object, bool> FilterTimeSpanFunction(FilterTimeType filterNumericType, TimeSpan? from, TimeSpan? to);
+    public delegate Func<object, bool> FilterTimeSpanFunction(FilterTimeType filterTimeType, TimeSpan? from, TimeSpan? to);
     /// <summary>
     /// Values holds the selected ids of the value list.
     /// </summary>
