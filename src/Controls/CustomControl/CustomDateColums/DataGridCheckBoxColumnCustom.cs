@@ -128,16 +128,16 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 }
                 else
                 {
-                    var label1 = new Label
+                    var headerLabel = new Label
                     {
                         HorizontalAlignment = HorizontalAlignment.Stretch,
                         HorizontalContentAlignment = HorizontalAlignment.Stretch,
                         Margin = new Thickness(0),
                         DataContext = this
                     };
-                    label1.SetBinding(ContentControl.ContentProperty, "Header");
-                    Grid.SetColumn(label1, 0);
-                    ButtonGrid.Children.Add(label1);
+                    headerLabel.SetBinding(ContentControl.ContentProperty, "Header");
+                    Grid.SetColumn(headerLabel, 0);
+                    ButtonGrid.Children.Add(headerLabel);
                 }
 
                 // Only the filter button is placed in the header; the clear button is created
