@@ -334,7 +334,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 CiD.AddSourceEnum(cb, typeof(FilterNumericType));
 
                 //imposto di default equal
-                cb.SelectedValue = FilterStringType.Equal.ToInt();
+                cb.SelectedValue = FilterNumericType.Equal.ToInt();
 
                 //txtbox per l'inserimento del vaolre per il filtro numerico
                 var txt = CiD.AddTextBox(popUp.ControlWrapPanel, NerpLabels._Labels.Labels.Value, TextBoxDictionary.TextBoxBase);
@@ -349,13 +349,13 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 if (popUp.DialogResult == true)
                 {
                     //estraggo il valore
-                    var v = txt.Text ?? string.Empty;
+                    var value = txt.Text ?? string.Empty;
 
                     //se il datagridpadre è != null allora setta il filtro
                     if (_dateGrid != null)
                     {
                         //setfilter nel datagrid
-                        _dateGrid.SetFilter(Name, _filterNumeric(cb.SelectedValue.ToIntOrNull().ToEnumOrNull<FilterNumericType>().GetValueOrDefault(), v.ToLower()));
+                        _dateGrid.SetFilter(Name, _filterNumeric(cb.SelectedValue.ToIntOrNull().ToEnumOrNull<FilterNumericType>().GetValueOrDefault(), value.ToLower()));
 
                         //visto che c'è il filtro quindi non può aggiungere dati disabilito l'aggiunta
                         _dateGrid.CanUserAddRows = false;
@@ -398,13 +398,13 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 if (popUp.DialogResult == true)
                 {
                     //estraggo il valore
-                    var v = txt.Text ?? string.Empty;
+                    var value = txt.Text ?? string.Empty;
 
                     //se il datagridpadre è != null allora setta il filtro
                     if (_dateGrid != null)
                     {
                         //setfilter nel datagrid
-                        _dateGrid.SetFilter(Name, _filter(cb.SelectedValue.ToIntOrNull().ToEnumOrNull<FilterStringType>().GetValueOrDefault(), v.ToLower()));
+                        _dateGrid.SetFilter(Name, _filter(cb.SelectedValue.ToIntOrNull().ToEnumOrNull<FilterStringType>().GetValueOrDefault(), value.ToLower()));
 
                         //visto che c'è il filtro quindi non può aggiungere dati disabilito l'aggiunta
                         _dateGrid.CanUserAddRows = false;
@@ -613,7 +613,7 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             tb.FontFamily = CiD.GetResource<System.Windows.Media.FontFamily>("MainFont"); 
 
 
-            ContextMenu BuilderContextMenu = new ContextMenu();
+            ContextMenu contextMenu = new ContextMenu();
 
             MenuItem Mi_Copy = new MenuItem();
             Mi_Copy.Header = LocalResources.Resources.Copy;
@@ -622,9 +622,9 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             // copy.
             Mi_Copy.CommandTarget = tb;
 
-            BuilderContextMenu.Items.Add(Mi_Copy);
+            contextMenu.Items.Add(Mi_Copy);
 
-            tb.ContextMenu = BuilderContextMenu;
+            tb.ContextMenu = contextMenu;
 
             // The ellipsis is forced only when text neither wraps nor already has trimming, so a
             // wrapping or trimmed style is left as it is.
@@ -655,8 +655,8 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             try
             {
                 if (sender is MenuItem mi)
-                    if (mi.CommandTarget is TextBlock rb)
-                        Clipboard.SetText(rb.Text);
+                    if (mi.CommandTarget is TextBlock textBlock)
+                        Clipboard.SetText(textBlock.Text);
 
             }
             catch (Exception ex)
@@ -677,14 +677,14 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
             tb.TextChanged += textChanged;
             tb.LostFocus += lostFocus;
 
-            ContextMenu BuilderContextMenu = new ContextMenu();
+            ContextMenu contextMenu = new ContextMenu();
             tb.FontFamily = CiD.GetResource<System.Windows.Media.FontFamily>("MainFont");
 
             MenuItem Mi_Copy = new MenuItem();
             Mi_Copy.Header = LocalResources.Resources.Copy;
             Mi_Copy.Click += Mi_CopyClick;
             Mi_Copy.CommandTarget = tb;
-            BuilderContextMenu.Items.Add(Mi_Copy);
+            contextMenu.Items.Add(Mi_Copy);
 
             // The builder is invoked for every editing element. It must return new MenuItem
             // instances each time, because a MenuItem can belong to only one menu.
@@ -694,12 +694,12 @@ namespace VisualApplicationFramework.Controls.CustomControl.CustomDateColums
                 // The extra entries are aimed at the editing TextBox, so their commands act on the
                 // cell being edited.
                 mi.CommandTarget = tb;
-                BuilderContextMenu.Items.Add(mi);
+                contextMenu.Items.Add(mi);
             }
 
             
 
-            tb.ContextMenu = BuilderContextMenu;
+            tb.ContextMenu = contextMenu;
 
             if (CiD.TooltipTestiLunghi && tb.ToolTip == null)
             {
