@@ -32,7 +32,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 			"ProcessIsInEditMode", typeof(bool), typeof(DataGridCustom), new FrameworkPropertyMetadata(false, (d, e) =>
 			{
 				// The attached property throws if placed on anything other than a DataGrid.
-				if (!(d is DataGrid dataGrid))
+				if (!(d is DataGrid))
 				{
 					throw new InvalidOperationException(
 						$"ProcessIsInEditMode can only be used with instances of the {nameof(DataGrid)}-class");
