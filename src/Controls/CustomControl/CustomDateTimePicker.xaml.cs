@@ -10,7 +10,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
     public partial class CustomDateTimePicker : UserControl
     {
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(DateTime?), typeof(CustomDateTimePicker), new UIPropertyMetadata(null, PropertyChangedCallback));
-        public static readonly DependencyProperty StringFormatProperty = DependencyProperty.Register("StringFormat", typeof(string), typeof(CustomDateTimePicker), new UIPropertyMetadata((string)"dd/MM/yyyy"));
+        public static readonly DependencyProperty StringFormatProperty = DependencyProperty.Register("StringFormat", typeof(string), typeof(CustomDateTimePicker), new UIPropertyMetadata("dd/MM/yyyy"));
 
         public DateTime? Value
         {
@@ -66,18 +66,18 @@ namespace VisualApplicationFramework.Controls.CustomControl
         /// </summary>
         private void PART_TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            string textbox = this.PART_TextBox.Text;
-            if (textbox.IsNullOrEmpties())
+            string text = this.PART_TextBox.Text;
+            if (text.IsNullOrEmpties())
             {
                 // Empty or whitespace-like text clears Value to null.
                 this.SetValue(ValueProperty, null);
                 return;
             }
             // Text that still shows Value leaves it as it is, so a time the format hides is kept.
-            if (Value.HasValue && textbox == Value.Value.ToString(StringFormat, CultureInfo.InvariantCulture))
+            if (Value.HasValue && text == Value.Value.ToString(StringFormat, CultureInfo.InvariantCulture))
                 return;
 
-            if (DateTime.TryParseExact(textbox, this.StringFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result))
+            if (DateTime.TryParseExact(text, this.StringFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result))
             {
                 this.SetValue(ValueProperty, result);
             }
