@@ -279,7 +279,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         private void _initListView()
         {
-            Grid _aaa = new Grid();
+            Grid container = new Grid();
             _gridGifImage = new Grid();
 
             DataGrid = new DataGridCustom();
@@ -291,9 +291,9 @@ namespace VisualApplicationFramework.Controls.CustomControl
             DataGrid.ItemsSource = _virtualCollection;
             _initColumnsBinding?.Invoke(DataGrid);
 
-            _body.Children.Add(_aaa);
-            _aaa.Children.Add(DataGrid);
-            _aaa.Children.Add(_gridGifImage);
+            _body.Children.Add(container);
+            container.Children.Add(DataGrid);
+            container.Children.Add(_gridGifImage);
 
             _gifImage = new GifImage(Common.GlobalProperties.ConfigurationSetup.Instance().DefaultLoadBitmap, true);
             _gridGifImage.Children.Add(_gifImage);
