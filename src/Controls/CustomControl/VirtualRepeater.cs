@@ -237,7 +237,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
         {
             try
             {
-                return GetSelectedRow().Cast<Models>().Select(s => s.ID).ToArray();
+                return GetSelectedRow().Select(s => s.ID).ToArray();
             }
             catch (Exception exc)
             {
