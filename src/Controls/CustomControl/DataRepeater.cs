@@ -42,8 +42,8 @@ namespace VisualApplicationFramework.Controls.CustomControl {
                 // The total is read back by parsing the label text, so the resource format must
                 // keep exactly one colon with the number after it; otherwise Split or Convert
                 // throws.
-                var helement = this.Dispatcher.Invoke(() => _lblTotalItems.Content.ToString());
-                var value = helement.Split(':')[1].Trim();
+                var text = this.Dispatcher.Invoke(() => _lblTotalItems.Content.ToString());
+                var value = text.Split(':')[1].Trim();
                 return Convert.ToInt32(value);
             }
             private set {
