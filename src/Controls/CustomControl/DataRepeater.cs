@@ -103,16 +103,14 @@ namespace VisualApplicationFramework.Controls.CustomControl {
             
             var currList = new List<T>();
             if (_lbMain != null && _lbMain.Items.Count > 0) {
-                ListViewItemExt<T> currItem;
                 this.Dispatcher.Invoke(() => {
                     var i = 1;
                     foreach (ListViewItemExt<T> item in _lbMain.Items) {
                         // The counter only advances on rows before the last, so the test is true
                         // for every row but the final one. With 3 rows, rows 1 and 2 are checked.
                         if (_lbMain.Items.Count != i) {
-                            currItem = item;
-                            if (currItem.Selected)
-                                currList.Add(currItem.Data);
+                            if (item.Selected)
+                                currList.Add(item.Data);
                             i++;
                         }
                     }
