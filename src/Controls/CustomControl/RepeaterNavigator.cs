@@ -627,9 +627,9 @@ namespace VisualApplicationFramework.Controls.CustomControl
                 return;
             }
 
-            ListViewItemExt<T> i = _lbMain.SelectedItem as ListViewItemExt<T>;
+            ListViewItemExt<T> item = _lbMain.SelectedItem as ListViewItemExt<T>;
 
-            CurrentItem = i.Data;
+            CurrentItem = item.Data;
         }
 
         #endregion Events
