@@ -16,10 +16,10 @@ namespace VisualApplicationFramework.Controls.CustomControl
 		public CheckBox Selector { get; set; }
 
 		/// <summary>
-		/// n is the row position; even rows get a grey background and odd rows white, giving
+		/// rowIndex is the row position; even rows get a grey background and odd rows white, giving
 		/// alternating stripes.
 		/// </summary>
-		public ItemNavigator(T listViewObject, int n)
+		public ItemNavigator(T listViewObject, int rowIndex)
 		{
 			this.Data = listViewObject;
 			this.Selected = false;
@@ -36,7 +36,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 			this.Content = this.MainDock;
 			
 			string hex;
-			if ((n % 2) == 0)
+			if ((rowIndex % 2) == 0)
 				hex = "#e0dbdb";
 			else
 				hex = "#ffffff";
