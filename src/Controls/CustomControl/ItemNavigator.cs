@@ -42,8 +42,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 				hex = "#ffffff";
 
 			var bc = new BrushConverter();
-			var brush = (Brush)bc.ConvertFrom(hex);
-			this.Background = brush;
+			this.Background = (Brush)bc.ConvertFrom(hex);
 
 
 		}
