@@ -73,24 +73,24 @@ namespace VisualApplicationFramework.Controls.CustomControl
             shadowGrid.Background = System.Windows.Media.Brushes.Black;
             shadowGrid.Opacity = 0;
 
-            Grid Grid = CiD.AddGrid(mainGrid, GridDictionary.GridMain);
-            Grid.HorizontalAlignment = HorizontalAlignment.Stretch;
-            Grid.VerticalAlignment = VerticalAlignment.Stretch;
-            Grid.ShowGridLines = false;
-            Grid.ColumnDefinitions.Add(new ColumnDefinition());
-            Grid.ColumnDefinitions.Add(new ColumnDefinition());
+            Grid overlayGrid = CiD.AddGrid(mainGrid, GridDictionary.GridMain);
+            overlayGrid.HorizontalAlignment = HorizontalAlignment.Stretch;
+            overlayGrid.VerticalAlignment = VerticalAlignment.Stretch;
+            overlayGrid.ShowGridLines = false;
+            overlayGrid.ColumnDefinitions.Add(new ColumnDefinition());
+            overlayGrid.ColumnDefinitions.Add(new ColumnDefinition());
             // Five columns and rows with the middle one auto-sized; stars split the remaining
             // space around it.
-            Grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(0, GridUnitType.Auto) });
-            Grid.ColumnDefinitions.Add(new ColumnDefinition());
-            Grid.ColumnDefinitions.Add(new ColumnDefinition());
-            Grid.RowDefinitions.Add(new RowDefinition());
-            Grid.RowDefinitions.Add(new RowDefinition());
-            Grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(0, GridUnitType.Auto) });
-            Grid.RowDefinitions.Add(new RowDefinition());
-            Grid.RowDefinitions.Add(new RowDefinition());
+            overlayGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(0, GridUnitType.Auto) });
+            overlayGrid.ColumnDefinitions.Add(new ColumnDefinition());
+            overlayGrid.ColumnDefinitions.Add(new ColumnDefinition());
+            overlayGrid.RowDefinitions.Add(new RowDefinition());
+            overlayGrid.RowDefinitions.Add(new RowDefinition());
+            overlayGrid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(0, GridUnitType.Auto) });
+            overlayGrid.RowDefinitions.Add(new RowDefinition());
+            overlayGrid.RowDefinitions.Add(new RowDefinition());
  
-            Icons = CiD.AddWrapPanel(Grid , WrapPanelDictionary.WrapPanelHorizontalOrientation);
+            Icons = CiD.AddWrapPanel(overlayGrid , WrapPanelDictionary.WrapPanelHorizontalOrientation);
 
             Icons.HorizontalAlignment = HorizontalAlignment.Left;
             Icons.Margin = (new Thickness(5));
@@ -102,13 +102,13 @@ namespace VisualApplicationFramework.Controls.CustomControl
             // shown.
             CiD.AddImage(shadowGrid, imageSource, ImageDictionary.ImageButtonBase);
 
-            Grid.Background = System.Windows.Media.Brushes.Transparent;
+            overlayGrid.Background = System.Windows.Media.Brushes.Transparent;
 
             if (bitmapButton != null)
             {
                 // The button, its click relay and the hover handlers exist only when bitmapButton
                 // is given, so the hover handlers always find a Button.
-                this.Button = CiD.AddButton(Grid, "", bitmapButton, ButtonDictionary.ButtonTextBox, ImageDictionary.ImageButtonBase, LabelDictionary.LabelPanelButtonBase);
+                this.Button = CiD.AddButton(overlayGrid, "", bitmapButton, ButtonDictionary.ButtonTextBox, ImageDictionary.ImageButtonBase, LabelDictionary.LabelPanelButtonBase);
                 this.Button.Click += Button_Click;
                 
                 Grid.SetRow(Button, 0);
