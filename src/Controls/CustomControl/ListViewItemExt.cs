@@ -33,13 +33,10 @@ namespace VisualApplicationFramework.Controls.CustomControl {
             DockPanel.SetDock(Selector,Dock.Left);
             Content = MainDock;
 
-            string hex = "#ededed";
             BrushConverter bc = new BrushConverter();
 
 
-            Brush brush = (Brush)bc.ConvertFrom(hex);
-
-            this.Background = brush;
+            this.Background = (Brush)bc.ConvertFrom("#ededed");
 
             _stackControl = CiD.AddStackPanel(MainDock, StackPanelDictionary.StackPanelHorizontalList, false);
             _stackControl.Margin = new Thickness(5);
@@ -94,7 +91,6 @@ namespace VisualApplicationFramework.Controls.CustomControl {
         /// visual tree is capped at 1000 steps in total across both loops.
         /// </summary>
         private void ControlPreviewMouseDown(object sender, MouseButtonEventArgs e) {
-            ListViewItem item = null;
             DependencyObject dep = sender as FrameworkElement;
             int n = 0;
             while (!(dep is ListViewItem) && n < 1000)
@@ -102,7 +98,7 @@ namespace VisualApplicationFramework.Controls.CustomControl {
                 dep = VisualTreeHelper.GetParent(dep);
                 n++;
             }
-            item = dep as ListViewItem;
+            ListViewItem item = dep as ListViewItem;
 
             if(item != null) {
                 while(!(dep is DataRepeater<T>) && !(dep is RepeaterNavigator<T>) && n < 1000) {
