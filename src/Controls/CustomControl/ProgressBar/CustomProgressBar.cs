@@ -63,9 +63,9 @@ namespace VisualApplicationFramework.Controls.CustomControl.ProgressBar
 
             if (sendEndMesssage)
             {
-                string _msg = e.Cancelled ? VisualApplicationFramework.LocalResources.Resources.AbortOp : e.Error != null ? VisualApplicationFramework.LocalResources.Resources.OnError : VisualApplicationFramework.LocalResources.Resources.CompletedOp;
+                string message = e.Cancelled ? VisualApplicationFramework.LocalResources.Resources.AbortOp : e.Error != null ? VisualApplicationFramework.LocalResources.Resources.OnError : VisualApplicationFramework.LocalResources.Resources.CompletedOp;
 
-                PopUp window = new PopUp(e.Error != null ? TypePopUp.Error : TypePopUp.Info, _msg, null, TextBlockDictionary.TextBlockPopUp, LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase);
+                PopUp window = new PopUp(e.Error != null ? TypePopUp.Error : TypePopUp.Info, message, null, TextBlockDictionary.TextBlockPopUp, LabelDictionary.LabelPopUpMessage, WindowsDictionary.WindowsPopUpBase);
                 window.ShowEx();
             }
         }
