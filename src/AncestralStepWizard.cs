@@ -38,7 +38,7 @@ namespace VisualApplicationFramework
         {
             // Subscribed before the event is raised at the end of this constructor, so every step
             // schedules its drawing.
-            AfterCreateInstance += PageAncestralNavigator_AfterCreateInstance;
+            AfterCreateInstance += AncestralStepWizard_AfterCreateInstance;
             ModelResult = model;
 
             IsFirst = stepType.HasFlag(StepType.IsFirst);
@@ -238,7 +238,7 @@ namespace VisualApplicationFramework
         /// and AfterLoad run on the UI thread after the current work yields. Errors are logged, and
         /// the arrow cursor is always restored.
         /// </summary>
-        private void PageAncestralNavigator_AfterCreateInstance(object sender, EventArgs e)
+        private void AncestralStepWizard_AfterCreateInstance(object sender, EventArgs e)
         {
             Dispatcher.Invoke(() => GlobalStaticMethods.MouseStateWait());
 

@@ -314,7 +314,7 @@ namespace VisualApplicationFramework
                 }
                 // The match is on the executable's name only, so only processes of the same program
                 // as the current one count.
-                using var mo = new ManagementObjectSearcher(string.Format($"Select * from Win32_Process where Name = '{currentProcess.ProcessName}.exe'"));
+                using var mo = new ManagementObjectSearcher($"Select * from Win32_Process where Name = '{currentProcess.ProcessName}.exe'");
                 using var moCollection = mo.Get();
 
                 if (moCollection.Count > 0)

@@ -31,7 +31,7 @@ namespace VisualApplicationFramework
 		/// Counts consecutive mouse-move events with the left button held; dragging starts only
 		/// after more than 20, so short clicks are not turned into drags.
 		/// </summary>
-		private int _pressedMoveCount;
+		private int _dragMoveCount;
 
 		protected bool _isMove;
 
@@ -74,19 +74,19 @@ namespace VisualApplicationFramework
 				{
 					if (e.LeftButton != MouseButtonState.Pressed)
 					{
-						_pressedMoveCount = 0;
+						_dragMoveCount = 0;
 					}
 					else
 					{
-						_pressedMoveCount++;
+						_dragMoveCount++;
 					}
-					if (_pressedMoveCount > 20)
+					if (_dragMoveCount > 20)
 					{
 						// Another element holds mouse capture, so the count is reset and DragMove
 						// is skipped for this move.
 						if (System.Windows.Input.Mouse.Captured != null)
 						{
-							_pressedMoveCount = 0;
+							_dragMoveCount = 0;
 							return;
 						}
 						(this as PageWizard)?.DragMove();
