@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using StyleHelper = VisualApplicationFramework.CiD;
 
 namespace VisualApplicationFramework.Controls.CustomControl
 {
@@ -110,17 +109,17 @@ namespace VisualApplicationFramework.Controls.CustomControl
             IsLazy = isLazy;
 
             Background = SystemColors.ControlDarkBrush;
-            Style = StyleHelper.GetStyle("DockPanelPageNavigator");
+            Style = CiD.GetStyle("DockPanelPageNavigator");
             LastChildFill = true;
 
             var topDock = new DockPanel();
             Children.Add(topDock);
-            topDock.Style = StyleHelper.GetStyle("DockPanelStretch");
+            topDock.Style = CiD.GetStyle("DockPanelStretch");
             DockPanel.SetDock(topDock, Dock.Top);
 
             var BottomDock = new DockPanel();
             Children.Add(BottomDock);
-            BottomDock.Style = StyleHelper.GetStyle("DockPanelStretch");
+            BottomDock.Style = CiD.GetStyle("DockPanelStretch");
             DockPanel.SetDock(BottomDock, Dock.Bottom);
 
             initListBox();
@@ -289,7 +288,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
         {
             _gridGifImage = new Grid();
             _lbMain = new ListBox();
-            _lbMain.Style = StyleHelper.GetStyle("ListBox");
+            _lbMain.Style = CiD.GetStyle("ListBox");
             _lbMain.SelectionChanged += lbMain_SelectionChanged;
 
             Children.Add(_gridGifImage);
@@ -311,7 +310,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             DockPanel.SetDock(selDock, Dock.Top);
 
             _selectAll = new CheckBox();
-            _selectAll.Style = StyleHelper.GetStyle("CheckBoxSelectAll");
+            _selectAll.Style = CiD.GetStyle("CheckBoxSelectAll");
             _selectAll.Content = LocalResources.Resources.SelectAll;
             selDock.Children.Add(_selectAll);
             DockPanel.SetDock(_selectAll, Dock.Left);
@@ -325,7 +324,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             selDock.Children.Add(lblItemsXpage);
 
             _lblTotalItems = new Label();
-            _lblTotalItems.Style = StyleHelper.GetStyle("LabelAddControl");
+            _lblTotalItems.Style = CiD.GetStyle("LabelAddControl");
             pnl.Children.Add(_lblTotalItems);
             DockPanel.SetDock(_lblTotalItems, Dock.Bottom);
             _lblTotalItems.HorizontalAlignment = HorizontalAlignment.Stretch;
@@ -335,7 +334,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
             var lblItemsPerPage = new Label
             {
-                Style = StyleHelper.GetStyle("LabelAddControl"),
+                Style = CiD.GetStyle("LabelAddControl"),
                 Content = LocalResources.Resources.ItemsXPage,
                 HorizontalContentAlignment = HorizontalAlignment.Right
             };
@@ -343,7 +342,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
             lblItemsXpage.Content = pnl;
             pnl.Children.Add(lblItemsPerPage);
             _cmbItemXPage = new ComboBox();
-            _cmbItemXPage.Style = StyleHelper.GetStyle("ComboBoxBody");
+            _cmbItemXPage.Style = CiD.GetStyle("ComboBoxBody");
             _cmbItemXPage.ItemsSource = new List<int> { 10, 20, 50, 100, 1000 };
             // The configured default has to be one of the listed sizes, or nothing is selected and
             // ItemsXpage reads 0.
@@ -357,7 +356,7 @@ namespace VisualApplicationFramework.Controls.CustomControl
 
         private void setButtonStyle(Button button)
         {
-            button.Style = StyleHelper.GetStyle("ButtonPageNavigator");
+            button.Style = CiD.GetStyle("ButtonPageNavigator");
         }
 
         private void initButton(DockPanel parentControl)
